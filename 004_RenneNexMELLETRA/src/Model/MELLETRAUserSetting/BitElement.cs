@@ -1,0 +1,42 @@
+using System.Configuration;
+using RenneNex.MELLETRA.Localisation;
+using RenneNex.MELLETRA.Model.UserDictionary;
+
+namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
+{
+    /// <summary>
+    /// A numbered option bit with an on/off state and translated text.
+    /// </summary>
+    public class BitElement : TranslatedConfigurationElement
+    {
+        public BitElement()
+            : base()
+        {
+        }
+
+        public BitElement(string text, int number)
+        :base()
+        {
+            Text = text;
+            Number = number;
+        }
+
+        /// <summary>
+        /// Required. Checked falls back to false when absent.
+        /// </summary>
+        [ConfigurationProperty("number", IsRequired = true)]
+        public int Number
+        {
+            get { return (int)this["number"]; }
+            set { this["number"] = value; }
+        }
+
+        [ConfigurationProperty("checked", IsRequired = true, DefaultValue=false)]
+        public bool Checked
+        {
+            get { return (bool)this["checked"]; }
+            set { this["checked"] = value; }
+        }
+
+    }
+}

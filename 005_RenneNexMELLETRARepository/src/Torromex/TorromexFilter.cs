@@ -1,0 +1,54 @@
+#region USing directives
+using System;
+
+#endregion
+namespace RenneNex.MELLETRA.Repository.Torromex
+{
+    class TorromexFilter : IDisposable
+    {
+        private IntPtr hFilter;
+
+        public TorromexFilter(IntPtr hFile, int searcherNo, string expression)
+        {
+            TorromexWrapper.TorromexErr inErr;
+
+            this.hFilter = TorromexWrapper.SearcherFilter(hFile, searcherNo, expression, out inErr);
+            if (TorromexWrapper.TorromexErr.TorromexErrOK != inErr)
+            {
+                Trace.Instance.Error("SearcherFilter failed: " + inErr);
+                this.hFilter = IntPtr.Zero;
+            }
+        }
+
+
+        public TorromexSearcherQueryResult Query(string pattern)
+        {
+            if (IntPtr.Zero == this.hFilter)
+            {
+                return null;
+            }
+
+            TorromexWrapper.TorromexErr outErr;
+
+            IntPtr hResult = TorromexWrapper.FilterQuery(this.hFilter, pattern, out outErr);
+            if (TorromexWrapper.TorromexErr.TorromexErrOK != outErr)
+            {
+                Trace.Instance.Error("FilterQuery failed: " + outErr);
+                return null;
+            }
+            return new TorromexSearcherQueryResult(hResult);
+        }
+
+
+        public void Dispose()
+        {
+            TorromexWrapper.TorromexErr outErr;
+
+            TorromexWrapper.FilterRelease(this.hFilter, out outErr);
+            if (TorromexWrapper.TorromexErr.TorromexErrOK != outErr)
+            {
+                Trace.Instance.Error("FilterRelease failed: " + outErr);
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using RenneNex.MELLETRA.UI.Win.Properties;
+using RenneNex.MELLETRA.UI.Win.ViewModels;
+using RenneNex.Library.Utility;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+
+namespace RenneNex.MELLETRA.UI.Win.Views
+{
+    /// <summary>
+    /// Interaction logic for vwSearchBar.xaml
+    /// </summary>
+    public partial class vwSearchBar : UserControl
+    {
+        public vwSearchBar()
+        {
+            InitializeComponent();
+
+            if (this.IsInDesignMode() == false)
+            {
+                this.Loaded += new RoutedEventHandler(vwSearchBar_Loaded);
+            }
+        }
+
+        void vwSearchBar_Loaded(object sender, RoutedEventArgs e)
+        {
+            SearchViewmodel svm = this.DataContext as SearchViewmodel;
+
+            // Subscribed on Loaded, not in the constructor, because DataContext is only set by
+            // then. A DataContext that is not a SearchViewmodel throws here.
+            svm.FocusSeachTextBox += new EventHandler<EventArgs>(svm_FocusSeachTextBox);
+
+            // set wpf key bindings to the main window
+
+            // create escape for main window
+            Window w = Window.GetWindow(this);
+
+            // Escape runs the search command. Bindings go on the host window rather than this
+            // control so they fire wherever focus is; with no host window they are silently
+            // skipped.
+            KeyBinding k = new KeyBinding(svm.SearchCommand, new KeyGesture(Key.Escape, ModifierKeys.None));
+            if (w != null) w.InputBindings.Add(k);
+
+            k = new KeyBinding(svm.PreviousHistoryCommand, new KeyGesture(Key.Left, ModifierKeys.Alt));
+            if (w != null) w.InputBindings.Add(k);
+
+            k = new KeyBinding(svm.NextHistoryCommand, new KeyGesture(Key.Right, ModifierKeys.Alt));
+            if (w != null) w.InputBindings.Add(k);
+
+            k = new KeyBinding(svm.HelpCommand, new KeyGesture(Key.Oem2, ModifierKeys.Alt)); // Key.Oem2 = [/]
+            if (w != null) w.InputBindings.Add(k);
+        }
+
+        void svm_FocusSeachTextBox(object sender, EventArgs e)
+        {
+            // Select the search query for easy editing
+            this.txtSearch.SelectAll();
+            this.txtSearch.Focus();
+        }
+    }
+}
