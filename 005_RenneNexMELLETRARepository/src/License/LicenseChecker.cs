@@ -6,6 +6,7 @@ namespace RenneNex.MELLETRA.Repository.License {
 	using System.Xml;
 
 	using RenneNex.MELLETRA.Repository;
+	using Trace = RenneNex.MELLETRA.Repository.Trace;
 
     public class LicenseChecker {
 

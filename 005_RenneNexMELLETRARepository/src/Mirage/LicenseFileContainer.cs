@@ -4,6 +4,7 @@ namespace RenneNex.MELLETRA.Repository.Mirage {
 	using System.IO;
 	using System.Linq;
 	using System.Diagnostics;
+	using Trace = RenneNex.MELLETRA.Repository.Trace;
 
 	public class LicenseFileContainer {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RenneNex.MELLETRA.Repository.Properties;
 using System.Diagnostics;
-using RenneNex.MELLETRA.Repository.Converters;
 
 namespace RenneNex.MELLETRA.Repository.Torromex
 {

@@ -13,7 +13,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             TorromexWrapper.TorromexErr inErr;
 
             this.hFilter = TorromexWrapper.SearcherFilter(hFile, searcherNo, expression, out inErr);
-            if (TorromexWrapper.TorromexErr.TorromexErrOK != inErr)
+            if (TorromexWrapper.TorromexErr.torromexErrNone != inErr)
             {
                 Trace.Instance.Error("SearcherFilter failed: " + inErr);
                 this.hFilter = IntPtr.Zero;
@@ -31,7 +31,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             TorromexWrapper.TorromexErr outErr;
 
             IntPtr hResult = TorromexWrapper.FilterQuery(this.hFilter, pattern, out outErr);
-            if (TorromexWrapper.TorromexErr.TorromexErrOK != outErr)
+            if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
                 Trace.Instance.Error("FilterQuery failed: " + outErr);
                 return null;
@@ -45,7 +45,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             TorromexWrapper.TorromexErr outErr;
 
             TorromexWrapper.FilterRelease(this.hFilter, out outErr);
-            if (TorromexWrapper.TorromexErr.TorromexErrOK != outErr)
+            if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
                 Trace.Instance.Error("FilterRelease failed: " + outErr);
             }

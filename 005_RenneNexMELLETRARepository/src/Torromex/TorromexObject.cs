@@ -173,7 +173,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
                     TorromexWrapper.TorromexErr outErr;
                     bool bFind = TorromexWrapper.ResourceFind(hData, resourceName, out resourceNo, out outErr);
-                    if (outErr != TorromexWrapper.TorromexErr.TorromexErrOK)
+                    if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceFind failed: resource " + resourceName + " not found, error=" + outErr);
                         return null;
@@ -185,7 +185,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
                     }
 
                     uint sz = TorromexWrapper.ResourceBytes(hData, resourceNo, out outErr);
-                    if (outErr != TorromexWrapper.TorromexErr.TorromexErrOK)
+                    if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceBytes failed: resource=" + resourceName + ", resourceNo=" + resourceNo + ", error=" + outErr);
                         return null;
@@ -193,7 +193,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
                     byte[] buf = new byte[sz];
                     TorromexWrapper.ResourceRead(hData, resourceNo, 0, buf, (uint)(buf.Length), out outErr);
-                    if (outErr != TorromexWrapper.TorromexErr.TorromexErrOK)
+                    if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceRead failed: resource=" + resourceName + ", resourceNo=" + resourceNo + ", error=" + outErr);
                         return null;
@@ -250,7 +250,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
             TorromexWrapper.TorromexErr outErr;
             IntPtr hresult = TorromexWrapper.SearcherQuery(handle, (int)searcherNo, pattern, out outErr);
-            if (TorromexWrapper.TorromexErr.TorromexErrOK != outErr)
+            if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
                 Trace.Instance.Error("SearcherQuery() failed: " + outErr);
                 return null;

@@ -27,35 +27,35 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			// default (0, false or a null array), and callers see those defaults through the
 			// properties.
 			count = (int)TorromexWrapper.SearcherQueryResultCount(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryResultCount failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
 			}
 
 			initial = (int)TorromexWrapper.SearcherQueryResultInitial(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryResultInitial failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
 			}
 
 			found = TorromexWrapper.SearcherQueryResultFound(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryResultFound failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
 			}
 
 			model = TorromexWrapper.SearcherQueryResultModel(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryResultModel failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
 			}
 
 			headwordViewCount = TorromexWrapper.SearcherQueryHeadwordViewCount(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryHeadwordViewCount failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
@@ -64,13 +64,13 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			if (0 < headwordViewCount)
 			{
 				// The format arrays stay null when the count is zero. HeadwordViewFormat and
-				// ArticleViewFormat then report Raw.
+				// ArticleViewFormat then report plain text.
 				this.headwordViewFormat = new int[headwordViewCount];
 
 				for (uint i = 0; i < headwordViewCount; i++)
 				{
 					this.headwordViewFormat[i] = TorromexWrapper.SearcherQueryHeadwordViewFormat(queryHandle, i, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						Trace.Instance.Error("SearcherQueryHeadwordViewFormat failed, handle = " + queryHandle + ", view = " + i + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						return;
@@ -79,7 +79,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			}
 
 			articleViewCount = TorromexWrapper.SearcherQueryArticleViewCount(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryArticleViewCount failed, handle = " + queryHandle + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 				return;
@@ -92,7 +92,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 				for (uint i = 0; i < articleViewCount; i++)
 				{
 					this.articleViewFormat[i] = TorromexWrapper.SearcherQueryArticleViewFormat(queryHandle, i, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						Trace.Instance.Error("SearcherQueryArticleViewFormat failed, handle = " + queryHandle + ", view = " + i + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						return;
@@ -255,7 +255,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 					TorromexWrapper.TorromexErr torromexErr;
 
 					IntPtr data = TorromexWrapper.SearcherQueryProperty(queryHandle, (uint)result, property, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						// The exception thrown here is caught below in this method, so callers
 						// never see it. They get null and a trace entry instead.
@@ -269,8 +269,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						// released, so the buffer must not be read after the release call.
 						text = Marshal.PtrToStringUni(data);
 						// A failed release is only reported when the call returns false and the
-						// error is not Success.
-						if (!TorromexWrapper.SearcherQueryPropertyRelease(queryHandle, (uint)result, property, data, out torromexErr) && (TorromexWrapper.TorromexErr.Success != torromexErr))
+						// error is not torromexErrNone.
+						if (!TorromexWrapper.SearcherQueryPropertyRelease(queryHandle, (uint)result, property, data, out torromexErr) && (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 						{
 							ThrowTorromexException(
 								"SearcherQueryPropertyRelease failed, handle = " + queryHandle + ", result = " + result + ", property = " + property + ", data = " +
@@ -297,9 +297,9 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 		public Int32 HeadwordViewFormat(Int32 view)
 		{
-			// Raw is the fallback when the constructor found no views or stopped before reading
+			// Plain text is the fallback when the constructor found no views or stopped before reading
 			// them.
-			if (this.headwordViewFormat == null) return (int)TorromexWrapper.TorromexViewFormat.Raw;
+			if (this.headwordViewFormat == null) return (int)TorromexWrapper.TorromexFormat.torromexFormatText;
 
 			view = Truncate(view, (Int32)this.headwordViewCount);
 
@@ -315,7 +315,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 		public Int32 ArticleViewFormat(Int32 view)
 		{
-			if (this.articleViewFormat == null) return (int)TorromexWrapper.TorromexViewFormat.Raw;
+			if (this.articleViewFormat == null) return (int)TorromexWrapper.TorromexFormat.torromexFormatText;
 
 			view = Truncate(view, (Int32)this.articleViewCount);
 
@@ -346,7 +346,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						// Only view 0 is searched, and it is fetched with the same flag that
 						// Headword passes.
 						IntPtr data = TorromexWrapper.SearcherQueryHeadword(queryHandle, (uint)result, (uint)view, true, out torromexErr);
-						if (TorromexWrapper.TorromexErr.Success != torromexErr)
+						if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 						{
 							ThrowTorromexException("SearcherQueryHeadword failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						}
@@ -355,7 +355,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 							temp = Marshal.PtrToStringUni(data);
 
 							if (!TorromexWrapper.SearcherQueryHeadwordRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) &&
-								(TorromexWrapper.TorromexErr.Success != torromexErr))
+								(TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 							{
 								ThrowTorromexException("SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 							}
@@ -435,7 +435,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 					TorromexWrapper.TorromexErr torromexErr;
 
 					IntPtr data = TorromexWrapper.SearcherQueryHeadword(queryHandle, (uint)result, (uint)view, true, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						ThrowTorromexException(
 							"SearcherQueryHeadword failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " +
@@ -447,7 +447,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						// The release must use the same result and view indices as the fetch that
 						// produced the data.
 						bool success = TorromexWrapper.SearcherQueryHeadwordRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr);
-						if (!success && (TorromexWrapper.TorromexErr.Success != torromexErr))
+						if (!success && (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 						{
 							ThrowTorromexException(
 								"SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() +
@@ -525,7 +525,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 					// The raw flag is passed straight through to the engine and selects the form
 					// of the article text it returns.
 					IntPtr data = TorromexWrapper.SearcherQueryArticle(queryHandle, (uint)result, (uint)view, raw, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						ThrowTorromexException(
 							"SearcherQueryArticle failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " +
@@ -535,7 +535,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 					{
 						text = Marshal.PtrToStringUni(data);
 						// The article buffer is released only after its text has been copied.
-						if (!TorromexWrapper.SearcherQueryArticleRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) && (TorromexWrapper.TorromexErr.Success != torromexErr))
+						if (!TorromexWrapper.SearcherQueryArticleRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) && (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 						{
 							ThrowTorromexException(
 								"SearcherQueryArticleRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() + ", error = " +
@@ -582,7 +582,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 					// False is returned both when the articles differ and when the call fails; the
 					// trace is the only way to tell these apart.
 					identical = TorromexWrapper.SearcherQueryArticleIdentical(queryHandle, (uint)result1, (uint)result2, (uint)view, out torromexErr);
-					if (TorromexWrapper.TorromexErr.Success != torromexErr)
+					if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 					{
 						ThrowTorromexException(
 							"SearcherQueryArticleIdentical failed, handle = " + queryHandle + ", result1 = " + result1 + ", result2 = " + result2 + ", view = " + view + ", error = " + torromexErr +
@@ -609,7 +609,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			// The native query is released once here. A failure is only logged and does not stop
 			// the handle from being cleared.
 			TorromexWrapper.SearcherQueryRelease(queryHandle, out torromexErr);
-			if (TorromexWrapper.TorromexErr.Success != torromexErr)
+			if (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr)
 			{
 				Trace.Instance.Error("SearcherQueryRelease() failed: " + torromexErr);
 			}
