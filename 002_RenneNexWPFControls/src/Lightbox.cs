@@ -18,6 +18,8 @@ namespace RenneNex.WPF.Controls
     {
         public Lightbox()
         {
+            KeyUp += Lightbox_KeyUp;
+            Loaded += Lightbox_Loaded;
         }
 
         private Image m__CloseButton;
@@ -51,6 +53,10 @@ namespace RenneNex.WPF.Controls
         private Border _LeftGrid;
 
         private Border _RightGrid;
+
+        private Border _LeftColumn;
+
+        private Border _RightColumn;
 
         private Border _CloseGrid;
 
@@ -91,6 +97,28 @@ namespace RenneNex.WPF.Controls
             if (_RightGrid == null)
             {
                 _RightGrid = GetTemplateChild("RightGrid") as Border;
+            }
+            if (_LeftColumn == null)
+            {
+                _LeftColumn = GetTemplateChild("LeftColumn") as Border;
+                if (_LeftColumn != null)
+                {
+                    _LeftColumn.MouseEnter += _LeftColumn_MouseEnter;
+                    _LeftColumn.MouseLeave += _LeftColumn_MouseLeave;
+                    _LeftColumn.MouseLeftButtonDown += _LeftColumn_MouseLeftButtonDown;
+                    _LeftColumn.MouseLeftButtonUp += _LeftColumn_MouseLeftButtonUp;
+                }
+            }
+            if (_RightColumn == null)
+            {
+                _RightColumn = GetTemplateChild("RightColumn") as Border;
+                if (_RightColumn != null)
+                {
+                    _RightColumn.MouseEnter += _RightColumn_MouseEnter;
+                    _RightColumn.MouseLeave += _RightColumn_MouseLeave;
+                    _RightColumn.MouseLeftButtonDown += _RightColumn_MouseLeftButtonDown;
+                    _RightColumn.MouseLeftButtonUp += _RightColumn_MouseLeftButtonUp;
+                }
             }
             if (_CloseGrid == null)
             {
@@ -536,8 +564,8 @@ namespace RenneNex.WPF.Controls
                     }
                     else if (ImageSources.Count - 1 < _CurrentIndex)
                     {
-                        nextImage = ImageSources[ImageSources.Count].ImageSource;
-                        _CurrentIndex = ImageSources.Count;
+                        nextImage = ImageSources[0].ImageSource;
+                        _CurrentIndex = 0;
                     }
                 }
 

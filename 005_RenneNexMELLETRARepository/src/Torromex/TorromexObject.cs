@@ -19,6 +19,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             TrefwPosition = 0,
             TrefwJoker = 2,
             FormExact = 5,
+            WordFormSimpleJoker = 6,
             FullTextJoker = 4,
             HvertExact = 15,
             HvertJoker = 16,

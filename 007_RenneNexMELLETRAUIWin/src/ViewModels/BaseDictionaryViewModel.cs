@@ -7,9 +7,7 @@ using GalaSoft.MvvmLight.Messaging;
 using RenneNex.Library.Collections;
 using RenneNex.MELLETRA.Model;
 using RenneNex.MELLETRA.UI.Win.Properties;
-using listHelper = RenneNex.MELLETRA.UI.Win.Controls.ListControlHelper;
 using RenneNex.MELLETRA.Model.MELLETRAUserSetting;
-using RenneNex.MELLETRA.Model.MELLETRAPrivateDictionary;
 using RenneNex.MELLETRA.Repository;
 
 namespace RenneNex.MELLETRA.UI.Win.ViewModels

@@ -13,14 +13,11 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using RenneNex.MELLETRA.UI.Win.Properties;
 using RenneNex.MELLETRA.Model;
-using RenneNex.MELLETRA.Repository.SearchResult;
-using RenneNex.Library;
 using RenneNex.Library.Utility;
 using RenneNex.MELLETRA.UI.Win.StubFeed;
 using System.Windows;
 using System.ServiceModel.Syndication;
 using RenneNex.MELLETRA.Repository.License;
-using RenneNex.MELLETRA.Repository.Content;
 using RenneNex.MELLETRA.Repository.Mirage;
 
 namespace RenneNex.MELLETRA.UI.Win.ViewModels

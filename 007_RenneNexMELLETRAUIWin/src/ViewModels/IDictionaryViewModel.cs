@@ -1,6 +1,5 @@
 using RenneNex.MELLETRA.Model.MELLETRAUserSetting;
 using RenneNex.MELLETRA.Model;
-using RenneNex.MELLETRA.UI.Support;
 using RenneNex.MELLETRA.UI.Win.Support;
 
 namespace RenneNex.MELLETRA.UI.Win.ViewModels

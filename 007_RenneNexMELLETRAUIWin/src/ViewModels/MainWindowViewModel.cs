@@ -122,7 +122,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             sw.Stop();
         }
 
-        private void melletra_DataSetLoaded(Ini.Dataset set, int index, int total, bool succes)
+        private void melletra_DataSetLoaded(Repository.Ini.Dataset set, int index, int total, bool succes)
         {
             int datasetPercentageForHide = Properties.Settings.Default.PercentageDatasetLoadedForHidingSplash;
             // index is zero-based, so the share counts the dataset just loaded. With total 4 and
@@ -230,7 +230,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     IDictionaryViewModel tvm = null;
                    
                     // Parse settings, create DictionaryViewModel, and add them to a tempory list
-                    foreach (IVDEWDictionary dictionary in MELLETRAUserSetting.UserSetting.Instance.Dictionaries)
+                    foreach (IVDEWDictionary dictionary in Model.MELLETRAUserSetting.UserSetting.Instance.Dictionaries)
                     {
                         // The cast throws InvalidCastException for any entry not derived from
                         // BaseDictionaryElement.
@@ -774,7 +774,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         
         private void NotificationEventHandler(DialogMessage mess)
         {
-            this.LightBoxViewModel = new MessageBoxViewModel(mess);
+            this.LightBoxViewModel = new MessageboxViewModel(mess);
             LightBoxVisible = true;            
         }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using RenneNex.Library;
 using RenneNex.MELLETRA.Model;
 using RenneNex.MELLETRA.Model.MELLETRAUserSetting;
 using RenneNex.MELLETRA.Repository;

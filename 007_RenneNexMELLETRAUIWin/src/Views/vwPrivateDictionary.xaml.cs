@@ -5,9 +5,6 @@ using System.Windows.Input;
 
 using RenneNex.Library.Utility;
 using RenneNex.MELLETRA.UI.Win.ViewModels;
-using RenneNex.MELLETRA.UI.Win.ViewModels.Search;
-using RenneNex.MELLETRA.UI.Win.EventArgs;
-using RenneNex.MELLETRA.UI.Win.Events;
 
 
 namespace RenneNex.MELLETRA.UI.Win.Views

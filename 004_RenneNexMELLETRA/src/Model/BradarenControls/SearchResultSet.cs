@@ -17,7 +17,7 @@ namespace RenneNex.MELLETRA.Model.BradarenControls
     /// </summary>
     public class SearchResultSet : IItemsProvider<ResultData>
 	{
-		private const TorromexWrapper.TorromexParameterId superscriptProperty = TorromexWrapper.TorromexParameterId.Superscript;
+		private const TorromexWrapper.TorromexParameterId superscriptProperty = TorromexWrapper.TorromexParameterId.torromexParameterIdHeadwordSuperscript;
 		/// <summary>
 		/// Format codes used by the searcher views. Any headword format other than 1 is treated as
 		/// text.

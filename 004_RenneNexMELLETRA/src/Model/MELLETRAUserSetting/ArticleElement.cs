@@ -1,5 +1,4 @@
 using System.Configuration;
-using RenneNex.MELLETRA.Localisation;
 using RenneNex.MELLETRA.Model.Properties;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting

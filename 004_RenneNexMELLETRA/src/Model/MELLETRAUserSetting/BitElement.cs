@@ -1,6 +1,4 @@
 using System.Configuration;
-using RenneNex.MELLETRA.Localisation;
-using RenneNex.MELLETRA.Model.UserDictionary;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using RenneNex.MELLETRA.Model.MELLETRAArgument;
-using RenneNex.MELLETRA.Repository.WebService;
 using RenneNex.MELLETRA.Repository.Torromex;
 using RenneNex.MELLETRA.Repository.License;
 

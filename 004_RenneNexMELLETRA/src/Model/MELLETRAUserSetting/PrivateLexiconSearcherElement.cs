@@ -4,12 +4,13 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using RenneNex.MELLETRA.Model.HtmlTemplates;
-using UserLexicon = RenneNex.MELLETRA.ViewModel.UserLexicon;
 using RenneNex.MELLETRA.Repository;
 using TermMatcher;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
 {
+    using UserLexicon = RenneNex.MELLETRA.ViewModel.UserLexicon;
+
     public class PrivateLexiconSearcherElement : TranslatedConfigurationElement, IDictionarySearcher, BradarenControls.IItemsProvider<ResultData>
     {
         #region EventHandlers

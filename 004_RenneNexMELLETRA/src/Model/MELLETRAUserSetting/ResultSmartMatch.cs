@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using TermMatcher;
-using RenneNex.MELLETRA.Localisation;
 using RenneNex.MELLETRA.Model.Properties;
-using RenneNex.MELLETRA.Model.UserDictionary;
 using RenneNex.MELLETRA.Model.BradarenControls;
-using RenneNex.MELLETRA.Repository.Security;
 using RenneNex.MELLETRA.Repository.Torromex;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting

@@ -1,13 +1,8 @@
 using System;
 using System.Configuration;
-using BaseResources = RenneNex.MELLETRA.Model.Resources.BaseResources;
-using RenneNex.MELLETRA.Repository.WebService;
 using RenneNex.MELLETRA.Repository.Torromex;
-using RenneNex.TermMatcher.SpecialLex;
-using RenneNex.TermMatcher;
 using RenneNex.MELLETRA.Repository;
 using RenneNex.MELLETRA.Model.BradarenControls;
-using RenneNex.MELLETRA.Repository.File;
 
 using System.ComponentModel;
 using RenneNex.MELLETRA.Model.MELLETRAArgument;

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Configuration;
 using System.Linq;
-using RenneNex.MELLETRA.Localisation;
-using RenneNex.MELLETRA.Model.UserDictionary;
 using RenneNex.MELLETRA.Model.BradarenControls;
 using RenneNex.MELLETRA.Repository.Torromex;
 using System.Collections;

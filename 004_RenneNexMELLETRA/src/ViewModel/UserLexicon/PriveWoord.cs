@@ -29,6 +29,11 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
             _blokken = blokken;
         }
 
+        public PriveWoord(string trefwoord, WoordSoorten woordsoort)
+            : this(trefwoord, woordsoort, new List<Blok>())
+        {
+        }
+
         public string Trefwoord
         {
             get;

@@ -133,7 +133,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
                 Blok b = new Blok();
                 Blok b1 = pw2.BlokAt(i);
                 b.Vertaling = b1.Vertaling;
-                b.Vertalingvoorbeeld = b1.Vertalingvoorbeeld;
+                b.VertalingVoorbeeld = b1.VertalingVoorbeeld;
                 b.Voorbeeld = b1.Voorbeeld;
                 pw1.AddBlok(b);
             }

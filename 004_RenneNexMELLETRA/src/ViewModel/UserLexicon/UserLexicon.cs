@@ -35,7 +35,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 
 		/// <summary>
 		/// Holds the current search result whenever a wildcard or filter search is active;
-		/// get_WoordAt and get_Count read from it instead of Plijst in that case.
+		/// get_WoordAt and Count read from it instead of Plijst in that case.
 		/// </summary>
 		ArrayList _jLijst = new ArrayList();			// Lijst voor sorteren op jokerzoek
 		/// <summary>
@@ -349,12 +349,12 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			Save();
 		}
 		
-		public int get_Count() {
+		public int Count { get {
 			if (!_jokerZoek && !_filterZoek)
 				return Plijst.Count;
 			else
 				return _jLijst.Count;
-		}
+		} }
 
 		/// <summary>
 		/// True if either the full list or the last search result has entries.
@@ -364,15 +364,16 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 		}
 		
 		public PriveWoord get_WoordAt(int i) {
-			if (!_jokerZoek && !_filterZoek && i >= 0 && i < get_Count()) {
+			if (!_jokerZoek && !_filterZoek && i >= 0 && i < Count) {
 				return (PriveWoord)Plijst[i];
 			}
-			else if (i >= 0 && i < get_Count()) {
+			else if (i >= 0 && i < Count) {
 				return (PriveWoord)_jLijst[i];
 			}
 			else
 				return null;
 		}
+		public PriveWoord WoordAt(int i) { return get_WoordAt(i); }
 		/// <summary>
 		/// Builds the HTML for the entry at the visible index pos; returns "" when the index is out
 		/// of range. The word class becomes a {@*label_...*@} token, left for later localisation.
@@ -605,15 +606,15 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				fbool_WsFOn = true;
 			}
 			
-			fbool_zelfstandignaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterZelfstandignaamwoord));
-			fbool_bijvoegelijknaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterBijvoegelijknaamwoord));
-			fbool_werkwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterWerkwoord));
-			fbool_voornaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterVoornaamwoord));
-			fbool_bijwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterBijwoord));
-			fbool_voorzetsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterVoorzetsel));
-			fbool_telwoordoflidwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterTelwoordOfLidwoord));
-			fbool_voegwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterVoegwoord));
-			fbool_tussenwerpsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.TorromexFilterTussenWerpsel));
+			fbool_zelfstandignaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.ZelfstandigNaamwoordLidwoord));
+			fbool_bijvoegelijknaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.BijvoegelijkNaamwoord));
+			fbool_werkwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Werkwoord));
+			fbool_voornaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voornaamwoord));
+			fbool_bijwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Bijwoord));
+			fbool_voorzetsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voorzetsel));
+			fbool_telwoordoflidwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Telwoord));
+			fbool_voegwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voegwoord));
+			fbool_tussenwerpsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Tussenwerpsel));
 		}
 
 		/// <summary>

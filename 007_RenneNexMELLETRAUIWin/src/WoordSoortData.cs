@@ -1,13 +1,13 @@
 namespace RenneNex.MELLETRA.UI.Win
 {
-    using RenneNex.MELLETRA.ViewModel.UserLexicon.Privewoord;
+    using RenneNex.MELLETRA.Model.UserLexicon;
 
     /// <summary>
     /// Pairs a word-type value with the text shown for it in selection lists.
     /// </summary>
-    public class WoordsoortData
+    public class WoordSoortData
     {
-        public Woordsoorten Value { get; set; }
+        public WoordSoorten Value { get; set; }
 
         public string DisplayName { get; set; }
       
