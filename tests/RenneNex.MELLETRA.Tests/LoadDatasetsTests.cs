@@ -6,18 +6,19 @@ using Xunit;
 
 namespace RenneNex.MELLETRA.Tests
 {
+    [Collection("Torromex")]
     public class LoadDatasetsTests
     {
         /// <summary>
-        /// Writes a feature file with the given root attributes and makes the Dataset from it,
-        /// as IniFile does once the file's signature is checked.
+        /// Writes a feature file with the given root attributes and content and makes the Dataset
+        /// from it, as IniFile does once the file's signature is checked.
         /// </summary>
-        internal static Dataset MakeDataset(string name, string rootAttributes)
+        internal static Dataset MakeDataset(string name, string rootAttributes, string content = "")
         {
             string folder = Path.Combine(Path.GetTempPath(), "melletra-tests");
             Directory.CreateDirectory(folder);
             string fea = Path.Combine(folder, name + ".fea");
-            File.WriteAllText(fea, "<feature " + rootAttributes + "/>");
+            File.WriteAllText(fea, "<feature " + rootAttributes + ">" + content + "</feature>");
             return new Dataset(name, Path.Combine(folder, name + ".torromex"), fea);
         }
 

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace RenneNex.MELLETRA.Tests
 {
+    [Collection("Torromex")]
     public class TorromexSearchTests
     {
         /// <summary>

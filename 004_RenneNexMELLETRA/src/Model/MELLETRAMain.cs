@@ -130,6 +130,7 @@ namespace RenneNex.MELLETRA.Model
       searchThread = new Thread(SearchThread);
       searchThread.IsBackground = true;
       searchThread.Start();
+      MELLETRAMain_Loaded();
     }
 
     private void LicenseChecker_LicenseChangedEvent(object sender, EventArgs e)
@@ -507,6 +508,7 @@ namespace RenneNex.MELLETRA.Model
       if (d != null)
       {
         d.IsSearching = true;
+        d.Filter = "";
         d.Searcher.SearchUserLexicon(pattern, d.MakeFilterString());
         d.Searcher.Result = null;
         d.Searcher.HasJoker=arg.HasJokers;

@@ -9,6 +9,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using RenneNex.MELLETRA.Model.MELLETRAUserSetting;
 using RenneNex.MELLETRA.Repository;
+using Trace = RenneNex.MELLETRA.Repository.Trace;
 using System.ComponentModel;
 using System.Windows.Controls;
 using RenneNex.MELLETRA.UI.Win.Properties;

@@ -183,6 +183,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 _word = value;
                 RaisePropertyChanged("Trefwoord");
                 RaisePropertyChanged("Woordsoort");
+                RaisePropertyChanged("BlocksCount");
                 CurrentBlockPosition = 0;
                 ArrangeNextPreviousState();
             }

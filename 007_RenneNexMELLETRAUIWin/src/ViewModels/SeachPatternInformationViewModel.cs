@@ -1,3 +1,7 @@
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+
 namespace RenneNex.MELLETRA.UI.Win.ViewModels
 {
     public class SeachPatternInformationViewModel : BaseViewModel
@@ -7,6 +11,20 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             // The trace text names a different view model than this class.
             RenneNex.MELLETRA.Repository.Trace.Instance.Verbose("PrivateLexiconViewModel: construct.");
+        }
+
+        private RelayCommand _closeCommand;
+
+        /// <summary>
+        /// Hides the lightbox, as the application settings' close does.
+        /// </summary>
+        public ICommand CloseCommand
+        {
+            get
+            {
+                return _closeCommand ?? (_closeCommand = new RelayCommand(() =>
+                    Messenger.Default.Send(new NotificationMessage(this, "HideLightBox"))));
+            }
         }
 
     }

@@ -12,7 +12,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
     public partial class vwMessagebox : UserControl
     {
         /// <summary>
-        /// Holds no logic beyond loading its markup, which defines no content.
+        /// Holds no logic beyond loading its markup.
         /// </summary>
         public vwMessagebox()
         {

@@ -53,6 +53,13 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             if (w != null) w.InputBindings.Add(k);
         }
 
+        void txtSearch_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Enter searches the text in the box: typed, or the suggestion Enter just took.
+            if (e.Key == Key.Enter)
+                ((SearchViewmodel)this.DataContext).SearchCriteria = txtSearch.Text;
+        }
+
         void svm_FocusSeachTextBox(object sender, EventArgs e)
         {
             // Select the search query for easy editing

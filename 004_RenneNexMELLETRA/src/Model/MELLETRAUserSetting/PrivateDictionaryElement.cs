@@ -60,7 +60,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         }
 
         [ConfigurationProperty("article", IsDefaultCollection = false)]
-        [ConfigurationCollection(typeof(ArticleCollection), AddItemName = "view", ClearItemsName = "view   ", RemoveItemName = "view")]
+        [ConfigurationCollection(typeof(ArticleCollection), AddItemName = "view", ClearItemsName = "view   ")]
         public ArticleCollection Article
         {
             // Every read writes DictionaryName into the first view's Moniker, so any other Moniker

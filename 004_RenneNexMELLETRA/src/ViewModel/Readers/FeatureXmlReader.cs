@@ -100,11 +100,8 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                         // back, so it drops out of the searchers entirely.
                         if (node.Attributes.GetNamedItem("resource") != null)
                         {
-                            // BaseURI is a file URI; after GetDirectoryName the first six
-                            // characters are cut so the rest can be used as a path. This assumes a
-                            // local "file:" URI and throws ArgumentOutOfRangeException when the
-                            // directory string is shorter than six characters.
-                            string BaseDirectory = Path.GetDirectoryName(node.BaseURI).Remove(0, 6); // strip file:\
+                            // BaseURI is a file URI; its local path gives the feature file's folder.
+                            string BaseDirectory = Path.GetDirectoryName(new Uri(node.BaseURI).LocalPath);
                             const string resourceExtension = ".lex";
                             // Example: resource "words" next to the feature file resolves to
                             // "<that directory>\words.lex".
@@ -259,10 +256,9 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     {
                         if (xnSearcher.Attributes.GetNamedItem("resource") != null)
                         {
-                            // Same six-character cut of the "file:" prefix as in ReloadSmartMatch;
-                            // the two must stay in step, because the reload builds the final
-                            // entry.
-                            string BaseDirectory = Path.GetDirectoryName(xnSearcher.BaseURI).Remove(0, 6);
+                            // Same folder as in ReloadSmartMatch; the two must stay in step, because
+                            // the reload builds the final entry.
+                            string BaseDirectory = Path.GetDirectoryName(new Uri(xnSearcher.BaseURI).LocalPath);
                             const string resourceExtension = ".lex";
                             string fullName = BaseDirectory + "\\" + GetAttribute(xnSearcher.Attributes, "resource") + resourceExtension;
                             SearchSmartMatch sElement = new SearchSmartMatch(fullName);

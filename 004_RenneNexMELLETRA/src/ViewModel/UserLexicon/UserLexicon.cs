@@ -603,7 +603,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			for (int i=0; i < tokens.Length; i++) {
 				h[tokens[i]] = true;
 				s += " #" + tokens[i] + "#";
-				fbool_WsFOn = true;
+				fbool_WsFOn = is_not_empty(filter);
 			}
 			
 			fbool_zelfstandignaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.ZelfstandigNaamwoordLidwoord));

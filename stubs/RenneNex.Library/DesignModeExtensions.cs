@@ -6,13 +6,16 @@ using System.Windows.Controls;
 
 namespace RenneNex.Library.Utility
 {
-    public static class DesignMode
+    public static class WindowExtensions
     {
         public static bool IsInDesignMode(this Window window)
         {
             return DesignerProperties.GetIsInDesignMode(window);
         }
+    }
 
+    public static class UserControlExtensions
+    {
         public static bool IsInDesignMode(this UserControl control)
         {
             return DesignerProperties.GetIsInDesignMode(control);
