@@ -11,8 +11,8 @@ namespace RenneNex.WPF.Controls
     /// <summary>
     /// A TextBox with a drop-down list of suggestions taken from ItemsSource, which is bound from
     /// outside. The list is open while the box has keyboard focus and there are suggestions. Up and
-    /// Down move through the list, Enter or a click puts the suggestion in Text, Escape closes it.
-    /// Focus stays in the box throughout.
+    /// Down move through the list, Enter or a click puts the suggestion in Text and in
+    /// SelectedSuggestion, Escape closes it. Focus stays in the box throughout.
     /// </summary>
     public class AutoCompleteTextBox : TextBox
     {
@@ -43,6 +43,17 @@ namespace RenneNex.WPF.Controls
             box.UpdatePopup();
         }
         #endregion
+
+        public static readonly DependencyProperty SelectedSuggestionProperty = DependencyProperty.Register("SelectedSuggestion", typeof(string), typeof(AutoCompleteTextBox), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        /// <summary>
+        /// The suggestion last chosen with Enter or a click.
+        /// </summary>
+        public string SelectedSuggestion
+        {
+            get { return (string)GetValue(SelectedSuggestionProperty); }
+            set { SetValue(SelectedSuggestionProperty, value); }
+        }
 
         void UpdatePopup()
         {
@@ -112,6 +123,7 @@ namespace RenneNex.WPF.Controls
             Text = _list.SelectedItem.ToString();
             CaretIndex = Text.Length;
             _popup.IsOpen = false;
+            SelectedSuggestion = Text;
         }
     }
 }
