@@ -98,9 +98,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
       private void ChangeKeyword()
       {
          Trace.Instance.Verbose("PrivateDictionaryViewModel: Change Keyword");
-         // Uses the backing field directly, so LexiconViewModel must have been read at least once
-         // or this throws on null.
-         this._lexiconViewModel.isEditMode = true;
+         // Through the property, which creates the lexicon view model on first use.
+         this.LexiconViewModel.isEditMode = true;
          this.EditorVisibility = Visibility.Visible;
       }
 
@@ -127,7 +126,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
          Trace.Instance.Verbose("PrivateDictionaryViewModel: Delete Keyword");
          // Deletion is by position in the first searcher's list, so the index must still match the
          // lexicon's order.
-         this._lexiconViewModel.DeleteWord(this.Searchers[0].SelectedIndex);
+         this.LexiconViewModel.DeleteWord(this.Searchers[0].SelectedIndex);
       }
 
       /// <summary>
@@ -145,7 +144,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
       private void AddNewKeyword()
       {
          Trace.Instance.Verbose("PrivateDictionaryViewModel: Add New Keyword");
-         this._lexiconViewModel.isEditMode = false;
+         this.LexiconViewModel.isEditMode = false;
          this._lexiconViewModel.Privewoord = new PriveWoord();
          this._lexiconViewModel.AddBlock();
          this.EditorVisibility = Visibility.Visible;
