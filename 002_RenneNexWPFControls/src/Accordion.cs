@@ -5,16 +5,11 @@ using System.Windows.Controls;
 namespace RenneNex.WPF.Controls
 {
     /// <summary>
-    /// A list of expanders of which one is open at a time: opening one closes the others. Items
-    /// that are not Expanders are shown in one, with the item as header.
+    /// A list of expanders, each opened and closed as its caller decides (its item's binding).
+    /// Items that are not Expanders are shown in one, with the item as header.
     /// </summary>
     public class Accordion : ItemsControl
     {
-        public Accordion()
-        {
-            AddHandler(Expander.ExpandedEvent, new RoutedEventHandler(Expander_Expanded));
-        }
-
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
             return item is Expander;
@@ -36,25 +31,6 @@ namespace RenneNex.WPF.Controls
                 {
                     expander.Focus();
                     return;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Expanders nested inside an item's content are not this list's own and are let be.
-        /// </summary>
-        void Expander_Expanded(object sender, RoutedEventArgs e)
-        {
-            Expander opened = e.OriginalSource as Expander;
-            if (opened == null || ItemContainerGenerator.IndexFromContainer(opened) < 0)
-            {
-                return;
-            }
-            foreach (Expander expander in Expanders())
-            {
-                if (expander != opened)
-                {
-                    expander.IsExpanded = false;
                 }
             }
         }

@@ -258,6 +258,23 @@ namespace RenneNex.MELLETRA.Tests
         }
 
         [Fact]
+        public void SearchingAgainAfterAddAndDeleteListsThePrivateWordsAsTheyAre()
+        {
+            PrivateLexiconSearcherElement lexicon = Private.Searcher;
+            lexicon.ClearLexicon();
+            foreach (string word in new[] { "fiets", "fietsen", "snel" })
+                lexicon.AddWord(new PriveWoord(word, WoordSoorten.zelfstandigNaamwoord));
+            SearchAndWait("fiets*");
+            // The editor's Save and Delete search again with the same text, as "Research" does.
+            lexicon.AddWord(new PriveWoord("fietsbel", WoordSoorten.zelfstandigNaamwoord));
+            SearchAndWait("fiets*");
+            Assert.Equal(new[] { "fiets", "fietsbel", "fietsen" }, Words(lexicon));
+            lexicon.DeleteWord(2);
+            SearchAndWait("fiets*");
+            Assert.Equal(new[] { "fiets", "fietsbel" }, Words(lexicon));
+        }
+
+        [Fact]
         public void SettingsComeBackAfterSave()
         {
             Assert.Equal(12d, Dict.FontSize);

@@ -162,29 +162,18 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
         {
             get
             {
-                if (_feedCache == null)
-                {
-                    _reader.Start();
-                }
                 return GetFilteredResult();
             }
         }
 
         /// <summary>
-        /// if there is no cache, wait until we have one :)
+        /// if there is no cache, Result starts the reader and the filter runs on its empty cache
         /// </summary>
         private System.Collections.Generic.List<System.ServiceModel.Syndication.SyndicationItem> GetFilteredResult()
         {
-            // This blocks the calling thread until some load fills the cache; if none ever does,
-            // it never returns.
-            while (_feedCache == null)
-            {
-                System.Threading.Thread.Sleep(50);
-            }
-
             // A title must equal a filter string exactly, case included; with no filters the
             // result is always empty.
-            var query1 = from SyndicationItem i in _feedCache
+            var query1 = from SyndicationItem i in Result
                          where Filters.Contains(i.Title.Text)
                          select i;
 

@@ -58,8 +58,14 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
          set { SetValue(ViewModelProperty, value); }
       }
 
+      /// <summary>
+      /// A box already shown takes the new view model at once; a hidden one takes it when shown.
+      /// </summary>
       private static void ViewModel_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
       {
+         ucLightBox ucl = d as ucLightBox;
+         if (ucl.ShowLightBox)
+           ucl.content.Content = e.NewValue;
       }
 
       public static readonly DependencyProperty LightBoxContainerProperty = DependencyProperty.Register("LightBoxContainer", typeof(UIElement), typeof(ucLightBox), new UIPropertyMetadata(null, LightBoxContainer_Changed));

@@ -684,7 +684,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                             if (!String.IsNullOrEmpty(requestedArticle))
                             {
                                 string requestedHeadword = arr[1].Substring(arr[1].LastIndexOf('_') + 4);
-                                ArticlePopupData apData = new ArticlePopupData { Article = requestedArticle, Headword = requestedHeadword};
+                                ArticlePopupData apData = new ArticlePopupData { Article = requestedArticle, Headword = requestedHeadword, ArticleConfig = ArticleConfig };
                                 NotificationMessage<ArticlePopupData> nm = new NotificationMessage<ArticlePopupData>(apData, "ShowArticlePopup");
                                 Messenger.Default.Send(nm);
                                 continue;
@@ -816,6 +816,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                                                           cssPopupText +
                                                           "</head><body>",
                                                       Article = html2Show,
+                                                      ArticleConfig = ArticleConfig,
                                                       Footer = "</body></html>",
                                                       Width = popupWidth,
                                                           Height = popupHeight

@@ -727,10 +727,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             switch (mess.Notification)
             {
                 case "ShowArticlePopup":
+                    // The popup keeps the configuration of the article whose link was clicked.
                     var apd = mess.Content;
-                    // This requires a selected tab whose Article holds at least one element, or
-                    // the indexing throws.
-                    apd.ArticleConfig = this.TabItems[this._selectedTab].Article[0];
                     ArticlePopupViewModel.Instance.SetArticleData(apd);
                     this.LightBoxViewModel = ArticlePopupViewModel.Instance;
                     LightBoxVisible = true;

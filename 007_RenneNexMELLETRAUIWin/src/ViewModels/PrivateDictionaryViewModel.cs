@@ -92,14 +92,16 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
       }
 
       /// <summary>
-      /// Edit mode reuses the lexicon editor on the current word; nothing is created or copied
-      /// here.
+      /// Edit mode reuses the lexicon editor on the word selected in the list; nothing is created
+      /// or copied here.
       /// </summary>
       private void ChangeKeyword()
       {
          Trace.Instance.Verbose("PrivateDictionaryViewModel: Change Keyword");
          // Through the property, which creates the lexicon view model on first use.
          this.LexiconViewModel.isEditMode = true;
+         // Told as a click tells it, with the index that Delete uses.
+         Messenger.Default.Send<int, PrivateLexiconViewModel>(this.Searchers[0].SelectedIndex);
          this.EditorVisibility = Visibility.Visible;
       }
 
@@ -379,6 +381,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                       searcher.AddWord(import.get_WoordAt(i));
                   }
               }
+              Messenger.Default.Send(new NotificationMessage(this, "Research"));
 
               Trace.Instance.Verbose("PrivateDictionaryViewModel: ImportPrivateLexicon succeeded");
               success = true;

@@ -475,6 +475,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         public void DeleteWord(int index)
         {
             _privateLexicon.DeleteWord(index);
+            // The list is searched again, so it shows the lexicon as it is now.
+            Messenger.Default.Send(new NotificationMessage(this, "Research"));
             Messenger.Default.Send<string, PrivateDictionaryViewModel>("HideEditorCommand");
 
         }
@@ -495,6 +497,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             if (isEditMode)
                 _privateLexicon.DeleteWord(_index);
             _privateLexicon.AddWord(Privewoord);
+            Messenger.Default.Send(new NotificationMessage(this, "Research"));
             Messenger.Default.Send<string, PrivateDictionaryViewModel>("HideEditorCommand");
         }
 

@@ -9,12 +9,18 @@ namespace RenneNex.MELLETRA.UI.Win.Views
     /// </summary>
     public partial class vwSearchResult : UserControl
     {
-        /// <summary>
-        /// Holds no logic beyond loading the markup of the result list.
-        /// </summary>
         public vwSearchResult()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The headword a search positions on, or the one clicked, is brought into view.
+        /// </summary>
+        void lstResults_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (lstResults.SelectedItem != null)
+                lstResults.ScrollIntoView(lstResults.SelectedItem);
         }
     }
 }
