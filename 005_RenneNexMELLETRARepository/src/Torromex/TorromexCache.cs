@@ -17,8 +17,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
         /// </summary>
         private TorromexCache() { handles = new List<KeyValuePair<string, IntPtr>>(depth); }
 
-        public static TorromexCache Instance { get { if (instance == null) instance = new TorromexCache(); return instance; } }
-        private static TorromexCache instance = null;
+        public static TorromexCache Instance { get { return instance; } }
+        private static readonly TorromexCache instance = new TorromexCache();
         private const int depth = 7;
         private List<KeyValuePair<string, IntPtr>> handles;
         private readonly object handleLock = new object();
@@ -42,7 +42,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
                 // It doesn't exist so we have to find a suitable handle
                 tix = OpenDataset(ds);
-                handles.Add(new KeyValuePair<string, IntPtr>(ds.Moniker, tix));
+                if (tix != IntPtr.Zero)
+                    handles.Add(new KeyValuePair<string, IntPtr>(ds.Moniker, tix));
 
                 return tix;
             }

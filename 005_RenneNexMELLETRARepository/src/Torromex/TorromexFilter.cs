@@ -44,7 +44,12 @@ namespace RenneNex.MELLETRA.Repository.Torromex
         {
             TorromexWrapper.TorromexErr outErr;
 
+            if (IntPtr.Zero == this.hFilter)
+            {
+                return;
+            }
             TorromexWrapper.FilterRelease(this.hFilter, out outErr);
+            this.hFilter = IntPtr.Zero;
             if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
                 Trace.Instance.Error("FilterRelease failed: " + outErr);

@@ -107,7 +107,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		/// </summary>
 		private Int32 Truncate(Int32 number, Int32 maximum)
 		{
-			if (number >= maximum) return (maximum - 1);
+			if (number >= maximum) return Math.Max(maximum - 1, 0);
 			if (number < 0) return 0;
 			return number;
 		}
@@ -118,7 +118,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		/// </summary>
 		private UInt32 Truncate(UInt32 number, UInt32 maximum)
 		{
-			if (number >= maximum) return (maximum - 1);
+			if (number >= maximum) return (0 == maximum) ? 0 : (maximum - 1);
 			return number;
 		}
 
@@ -250,7 +250,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			{
 				// A zero handle, including one cleared by Dispose, skips the native call, and the
 				// method returns its default.
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					TorromexWrapper.TorromexErr torromexErr;
 
@@ -263,7 +263,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 							"SearcherQueryProperty failed, handle = " + queryHandle + ", result = " + result + ", property = " + property + ", error = " + torromexErr + ", errorcode = " +
 							TorromexWrapper.GetLastError());
 					}
-					if ((IntPtr.Zero != data) && (0 != data.ToInt32()))
+					if ((IntPtr.Zero != data) && (0 != data.ToInt64()))
 					{
 						// The string is copied into managed memory before the native buffer is
 						// released, so the buffer must not be read after the release call.
@@ -274,7 +274,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						{
 							ThrowTorromexException(
 								"SearcherQueryPropertyRelease failed, handle = " + queryHandle + ", result = " + result + ", property = " + property + ", data = " +
-								data.ToInt32() + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
+								data.ToInt64() + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						}
 					}
 				}
@@ -336,7 +336,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 			try
 			{
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					// Results are scanned in order, and the first match wins.
 					for (result = 0; result < count; result++)
@@ -350,14 +350,14 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						{
 							ThrowTorromexException("SearcherQueryHeadword failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						}
-						if ((IntPtr.Zero != data) && (0 != data.ToInt32()))
+						if ((IntPtr.Zero != data) && (0 != data.ToInt64()))
 						{
 							temp = Marshal.PtrToStringUni(data);
 
 							if (!TorromexWrapper.SearcherQueryHeadwordRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) &&
 								(TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 							{
-								ThrowTorromexException("SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
+								ThrowTorromexException("SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt64() + ", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 							}
 						}
 
@@ -430,7 +430,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 			try
 			{
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					TorromexWrapper.TorromexErr torromexErr;
 
@@ -441,7 +441,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 							"SearcherQueryHeadword failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " +
 							TorromexWrapper.GetLastError());
 					}
-					if ((IntPtr.Zero != data) && (0 != data.ToInt32()))
+					if ((IntPtr.Zero != data) && (0 != data.ToInt64()))
 					{
 						text = Marshal.PtrToStringUni(data);
 						// The release must use the same result and view indices as the fetch that
@@ -450,7 +450,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						if (!success && (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 						{
 							ThrowTorromexException(
-								"SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() +
+								"SearcherQueryHeadwordRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt64() +
 								", error = " + torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						}
 					}
@@ -485,7 +485,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 			try
 			{
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					// This returns the state of the single bit bitNo for the given result.
 					success = TorromexWrapper.SearcherQueryFilterBitGet(queryHandle, bitNo, (uint)result);
@@ -518,7 +518,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 			try
 			{
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					TorromexWrapper.TorromexErr torromexErr;
 
@@ -531,14 +531,14 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 							"SearcherQueryArticle failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", error = " + torromexErr + ", errorcode = " +
 							TorromexWrapper.GetLastError());
 					}
-					if ((IntPtr.Zero != data) && (0 != data.ToInt32()))
+					if ((IntPtr.Zero != data) && (0 != data.ToInt64()))
 					{
 						text = Marshal.PtrToStringUni(data);
 						// The article buffer is released only after its text has been copied.
 						if (!TorromexWrapper.SearcherQueryArticleRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) && (TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
 						{
 							ThrowTorromexException(
-								"SearcherQueryArticleRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt32() + ", error = " +
+								"SearcherQueryArticleRelease failed, handle = " + queryHandle + ", result = " + result + ", view = " + view + ", data = " + data.ToInt64() + ", error = " +
 								torromexErr + ", errorcode = " + TorromexWrapper.GetLastError());
 						}
 					}
@@ -575,7 +575,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 			try
 			{
-				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt32()))
+				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					TorromexWrapper.TorromexErr torromexErr;
 

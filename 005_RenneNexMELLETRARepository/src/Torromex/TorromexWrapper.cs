@@ -454,18 +454,17 @@ namespace RenneNex.MELLETRA.Repository.Torromex
         public static extern String HybridSearcherDescription(IntPtr handle, out TorromexWrapper.TorromexErr error);
 
         /// <summary>
-        /// The string is copied by the marshaler. The paired release takes a string, so it gets a
-        /// managed copy and not the original native pointer.
+        /// Returns a native buffer that must be handed back through HybridSearcherPropertyRelease
+        /// with the same handle.
         /// </summary>
         [DllImport("torromex.dll", EntryPoint = "torromexHybridSearcherPropertyUtf16")]
-        [return: MarshalAs(UnmanagedType.LPWStr)]
-        public static extern String HybridSearcherProperty(IntPtr handle, Int32 propertyId, out TorromexWrapper.TorromexErr error);
+        public static extern IntPtr HybridSearcherProperty(IntPtr handle, Int32 propertyId, out TorromexWrapper.TorromexErr error);
 
         /// <summary>
-        /// Release call paired with HybridSearcherProperty.
+        /// Frees a pointer obtained from HybridSearcherProperty, and only such a pointer.
         /// </summary>
         [DllImport("torromex.dll", EntryPoint = "torromexHybridSearcherPropertyReleaseUtf16")]
-        public static extern bool HybridSearcherPropertyRelease(IntPtr handle, [MarshalAs(UnmanagedType.LPWStr)] string data, out TorromexWrapper.TorromexErr error);
+        public static extern bool HybridSearcherPropertyRelease(IntPtr handle, IntPtr data, out TorromexWrapper.TorromexErr error);
 
         /// <summary>
         /// Hybrid view count, format and block mirror the per-searcher calls but take the hybrid
