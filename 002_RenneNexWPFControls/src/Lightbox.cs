@@ -20,6 +20,7 @@ namespace RenneNex.WPF.Controls
         {
             KeyUp += Lightbox_KeyUp;
             Loaded += Lightbox_Loaded;
+            SetValue(ImageSourcesProperty, new ObservableCollection<LightboxImage>());
         }
 
         private Image m__CloseButton;
@@ -386,11 +387,12 @@ namespace RenneNex.WPF.Controls
         #endregion
         /// <summary>
         /// While this is true, a forward switch leaves the index alone and shows whatever
-        /// ImageSource already holds. ShowImages clears it after its first switch.
+        /// ImageSource already holds, unless no image has been picked yet, when it shows the first.
+        /// ShowImages clears it after its first switch.
         /// </summary>
         bool _isFirstLoad = true;
         /// <summary>
-        /// -1 means no image has been picked yet. Lightbox_Loaded and a backward switch both move
+        /// -1 means no image has been picked yet. Lightbox_Loaded and a switch either way move
         /// it to 0 from here.
         /// </summary>
         int _CurrentIndex = -1;
@@ -535,6 +537,7 @@ namespace RenneNex.WPF.Controls
             if (_CloseGrid != null)
             {
                 _CloseGrid.Visibility = Visibility.Visible;
+                _CloseGrid.Height = double.NaN;
             }
             SwitchImages(true);
             _isFirstLoad = false;
@@ -543,14 +546,19 @@ namespace RenneNex.WPF.Controls
 
         /// <summary>
         /// Navigation wraps around at both ends. With 3 images, going forward from index 2 gives 0,
-        /// and going back from 0 gives 2. Going back from -1 gives 0.
+        /// and going back from 0 gives 2. Going back from -1 gives 0, and from beyond the last
+        /// index (after images were removed) gives the last. With no images nothing changes.
         /// </summary>
         void SwitchImages(bool forward)
         {
+            if (ImageSources.Count == 0)
+            {
+                return;
+            }
             var nextImage = ImageSource;
             if (forward)
             {
-                if (_isFirstLoad == false)
+                if (_isFirstLoad == false || _CurrentIndex == -1)
                 {
                     if (ImageSources.Count - 1 == _CurrentIndex)
                     {
@@ -572,7 +580,7 @@ namespace RenneNex.WPF.Controls
             }
             else
             {
-                if (_CurrentIndex == 0)
+                if (_CurrentIndex == 0 || _CurrentIndex > ImageSources.Count - 1)
                 {
                     nextImage = ImageSources[ImageSources.Count - 1].ImageSource;
                     _CurrentIndex = ImageSources.Count - 1;
@@ -717,16 +725,14 @@ namespace RenneNex.WPF.Controls
         }
 
         /// <summary>
-        /// Enumeration starts at the current item, not the first, and moves the view's current
-        /// position as it goes. Enumerating therefore leaves the view at after-last.
+        /// Enumeration yields the first Count items from the start each time and leaves the view's
+        /// current position alone.
         /// </summary>
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            while (true)
+            for (int i = 0; i < Count; i++)
             {
-                yield return CurrentItem;
-                if (!MoveCurrentToNext())
-                { break; }
+                yield return GetItemAt(i);
             }
         }
     }
