@@ -678,7 +678,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                         arr = tmp.Split('=');
                         // A q entry whose article is not found returns at once, so later pairs in
                         // the same link are not processed.
-                        if (arr[0] == "q" && arr.Length > 0)
+                        if (arr[0] == "q" && arr.Length > 1)
                         {
                             string requestedArticle = MELLETRAMain.Instance.SearchArticle(ArticleConfig.Moniker, arr[1]);
                             if (!String.IsNullOrEmpty(requestedArticle))
@@ -694,7 +694,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                                 return;
                     }
                         }
-                        if (arr[0] == "betid" && arr.Length > 0)
+                        if (arr[0] == "betid" && arr.Length > 1)
                         {
                         	// This message is addressed only to recipients of type
                         	// ArticlePopupViewModel.
@@ -717,11 +717,11 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 foreach (String tmp in queries)
                 {
                     arr = tmp.Split('=');
-                    if (arr[0] == "lang" && arr.Length > 0)
+                    if (arr[0] == "lang" && arr.Length > 1)
                     {
                         lang = arr[1];
                     }
-                    else if (arr[0] == "url" && arr.Length > 0)
+                    else if (arr[0] == "url" && arr.Length > 1)
                     {
                     URLName = arr[1];
               }
@@ -798,8 +798,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
                 // Style-info to force that popup text is always in the midle.
                 String cssPopupText = "<style type=text/css>html, body{ height:95% }</style>";
-                // Create correct HTML contents
-                String html2Show = "<table height=\"100%\" align=\"center\" ><tbody><tr><td> " +
+                // Create correct HTML contents; an id not found in the article leaves it empty.
+                String html2Show = element == null ? "" : "<table height=\"100%\" align=\"center\" ><tbody><tr><td> " +
                       element.InnerHtml +
                       "</td></tr></table>";
 
@@ -824,6 +824,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     NotificationMessage<ElementPopupData> nm = new NotificationMessage<ElementPopupData>(epData, "ShowElementPopup");
                     Messenger.Default.Send(nm);
                         }
+                wb.Dispose();
                         }
                     }
                 }

@@ -291,13 +291,14 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         public override DictionarySettingsViewModel Settings
         {
-            // Note the handler is attached on every read of Settings, not just on creation, so one
-            // change can be forwarded many times.
+            // The handler is detached before it is attached again on each read of Settings, so
+            // one change is forwarded once.
             get
             {
                 if (_settings == null)
                     _settings = new DictionarySettingsViewModel(CastDictonairy);
 
+                _settings.PropertyChanged -= new PropertyChangedEventHandler(_settings_PropertyChanged);
                 _settings.PropertyChanged += new PropertyChangedEventHandler(_settings_PropertyChanged);
                 RaisePropertyChanged("IsFiltered"); // IsFiltered is a vsummary property from Fields in dictionary selection form.
                 return _settings;

@@ -755,8 +755,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 case "SelectedTabIndex":
                     // Prevent selection anf focus of the Dictionary settings
-                    if(SelectedTab >= 0)
-                    if (!(TabItems[SelectedTab] is DictionariesSettingViewModel))
+                    if(mess.Content >= 0 && mess.Content < TabItems.Count)
+                    if (!(TabItems[mess.Content] is DictionariesSettingViewModel))
                     { 
                         // Make sure the event is send with the correct tabitem selected. 
                         Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Normal,
@@ -850,7 +850,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 case "ArticleConfig_Load":
                     // Get selected tab article config and send it to the WordconvertviewModel
                     // Make sure its a DictionaryViewModel
-                    if (this.TabItems.Count > 0 && this.TabItems[this._selectedTab].Article != null)
+                    if (this._selectedTab != -1 && this.TabItems[this._selectedTab].Article != null && this.TabItems[this._selectedTab].Article.Count > 0)
                     {
                         ArticleElement a = this.TabItems[this._selectedTab].Article[0];
                         // The generic target restricts delivery to recipients of type

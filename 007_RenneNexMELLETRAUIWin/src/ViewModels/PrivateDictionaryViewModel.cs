@@ -201,8 +201,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                this._settings = new DictionarySettingsViewModel(this.CastDictonairy);
             }
 
-            // A handler is attached on every read of this getter, not just when the settings are
-            // created, so repeated reads make each change raise more than once.
+            // The handler is detached before it is attached again on every read of this getter,
+            // so each change is raised once.
+            this._settings.PropertyChanged -= new PropertyChangedEventHandler(_settings_PropertyChanged);
             this._settings.PropertyChanged += new PropertyChangedEventHandler(_settings_PropertyChanged);
             //refresh
             this.RaisePropertyChanged("IsFiltered");

@@ -237,11 +237,12 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     return null;
                 }
 
-                // This getter writes state: reading it at position 0 sets position 1 and raises
-                // change notifications for the block fields.
+                // This getter writes state: reading it at position 0 sets position 1, raises
+                // change notifications for the block fields and refreshes the navigation flags.
                 if (CurrentBlockPosition == 0)
                 {
                     CurrentBlockPosition = 1;
+                    ArrangeNextPreviousState();
                 }
 
                 // BlokAt takes a 0-based index, so position 1 reads the first block.

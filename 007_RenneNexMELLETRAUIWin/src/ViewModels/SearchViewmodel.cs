@@ -146,7 +146,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         void egx_LanguageResults(int sender)
         {
             // Push request to the UI thread so it will fire UI Bound events.                        
-            Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
             {
                 _queryCollection = melletra.GetJoinedList();                
                 RaisePropertyChanged("QueryCollection");
@@ -182,6 +182,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     // Old suggestions are dropped at once, before the delayed search that will
                     // fill them again.
                     _queryCollection = null;
+                    RaisePropertyChanged("QueryCollection");
                     _keyboardDelayTimer.Stop();
                     _keyboardDelayTimer.Start();
                     RaisePropertyChanged("AutoSuggest");

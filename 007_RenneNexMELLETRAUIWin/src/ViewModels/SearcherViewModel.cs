@@ -122,8 +122,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 artikel = artikel.Replace("{*label_example*}", Application.Current.FindResource("label_example").ToString());
 
                 // Only the first placeholder is resolved, and only when it starts after position
-                // 0. Example: "ab{@*key*@}" gives pos1 2, len 6, tags "{@*key*@}" and cultureItem
-                // "key".
+                // 0; otherwise the HTML stays as it is. Example: "ab{@*key*@}" gives pos1 2, len
+                // 6, tags "{@*key*@}" and cultureItem "key".
                 int pos1 = artikel.IndexOf("{@*");
                 int len = artikel.IndexOf("*@}") - artikel.IndexOf("{@*");
                 string tags = "";
@@ -133,9 +133,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 {
                     tags = artikel.Substring(pos1, len + 3);
                     cultureItem = artikel.Substring(pos1 + 3, len - 3);
+                    artikel = artikel.Replace(tags,Application.Current.FindResource(cultureItem).ToString());
                 }
-
-                artikel = artikel.Replace(tags,Application.Current.FindResource(cultureItem).ToString());
             }
 
             SetSelectedArticle(artikel);
@@ -209,12 +208,12 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         }
 
         /// <summary>
-        /// Strips quotes and angle brackets so the pattern cannot end the quoted literal in the
-        /// generated script.
+        /// Escapes backslashes and strips quotes and angle brackets so the pattern cannot end the
+        /// quoted literal in the generated script.
         /// </summary>
         private string CleanCriteria(string criteria)
         {
-            return criteria.Replace("'", "").Replace("\"", "").Replace("<", "").Replace(">", "");
+            return criteria.Replace("\\", "\\\\").Replace("'", "").Replace("\"", "").Replace("<", "").Replace(">", "");
         }
 
         #endregion
