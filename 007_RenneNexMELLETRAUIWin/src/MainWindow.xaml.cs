@@ -53,6 +53,9 @@ namespace RenneNex.MELLETRA.UI.Win
         public void Init()
         {
             var vm = this.DataContext as MainWindowViewModel;
+            // MainWindow_Loaded runs first and subscribes while the mask shows; removing first keeps
+            // one subscription.
+            vm.MELLETRAInitialized -= new EventHandler<EventArgs>(vm_MELLETRAInitialized);
             vm.MELLETRAInitialized += new EventHandler<EventArgs>(vm_MELLETRAInitialized);
             vm.Init();
         }

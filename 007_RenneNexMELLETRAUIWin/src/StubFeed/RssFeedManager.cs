@@ -19,6 +19,11 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
         /// </summary>
         private static List<SyndicationItem> _feedCache;
 
+        /// <summary>
+        /// Guards the shared cache: the reader thread appends to it while the UI thread filters it.
+        /// </summary>
+        private static readonly object _feedCacheLock = new object();
+
         private List<string> _filters;
 
         public event EventHandler FeedDataChanged;
@@ -42,8 +47,8 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
             RenneNex.MELLETRA.Repository.Trace.Instance.Verbose("RssFeedManager construct url:{0}", locationUri);
             _reader = new RssFeedReader(locationUri);
             _reader.FeedDataChanged += new EventHandler(_reader_FeedDataChanged);
-            // Registering with keepTargetAlive true holds this manager alive through the messenger
-            // even after callers drop it.
+            // Registering with true also delivers messages of derived types; the messenger holds
+            // this manager only weakly.
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage>(this, true, m => NotificationEventHandler(m));
 
         }
@@ -99,6 +104,7 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
                 Result = _reader.Result;
                 return;
             }
+            lock (_feedCacheLock)
             foreach (var item in _reader.Result)
             {
                 // A new comparer is built per item; items the comparer deems equal to a cached one
@@ -136,7 +142,7 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
             }
             set
             {
-                lock (this)
+                lock (_feedCacheLock)
                 {
                     _feedCache = value;
                 }
@@ -173,11 +179,15 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
         {
             // A title must equal a filter string exactly, case included; with no filters the
             // result is always empty.
-            var query1 = from SyndicationItem i in Result
-                         where Filters.Contains(i.Title.Text)
-                         select i;
+            // Items without a title match no filter.
+            lock (_feedCacheLock)
+            {
+                var query1 = from SyndicationItem i in Result
+                             where i.Title != null && Filters.Contains(i.Title.Text)
+                             select i;
 
-            return query1.ToList<SyndicationItem>();
+                return query1.ToList<SyndicationItem>();
+            }
         }
 
     }

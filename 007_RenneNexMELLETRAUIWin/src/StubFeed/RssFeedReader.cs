@@ -60,7 +60,7 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
                     {
                         // A missing local file ends the read the same way. The finally block still
                         // resets _reading.
-                        if (!File.Exists(uri.OriginalString))
+                        if (!File.Exists(uri.LocalPath))
                         {
                             return;
                         }
@@ -77,9 +77,11 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
                     // below and Result is left unchanged.
                     set.MaxCharactersInDocument = 65536; // was 8129 for security reasons, expanded for public holydays, which exceeded the size many times because of > 10 routes
 						
-                    XmlReader reader = XmlReader.Create(uri.OriginalString, set);
-
-                    SyndicationFeed feed = SyndicationFeed.Load(reader);
+                    SyndicationFeed feed;
+                    using (XmlReader reader = XmlReader.Create(uri.OriginalString, set))
+                    {
+                        feed = SyndicationFeed.Load(reader);
+                    }
                     // Result is set before FeedReaded, so FeedDataChanged fires first. All three
                     // events are raised on the reader thread. Handlers that touch the UI must go
                     // through the dispatcher.

@@ -23,9 +23,8 @@ namespace RenneNex.MELLETRA.UI.Win.StubFeed
                 return false;
             }
 
-            // Compares title text only; this line dereferences Title on both items without a null
-            // check.
-            return x.Title.Text == y.Title.Text;
+            // Compares title text only; items without a title count as having null title text.
+            return (x.Title == null ? null : x.Title.Text) == (y.Title == null ? null : y.Title.Text);
         }
 
         int IEqualityComparer<SyndicationItem>.GetHashCode(SyndicationItem obj)

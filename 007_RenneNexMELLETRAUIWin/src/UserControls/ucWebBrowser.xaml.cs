@@ -206,11 +206,13 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
                 using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(Key, true))
                 {
                     object bak = null;
+                    object bakHeader = null;
                     if (rk != null)
                     {
-                        // The old footer is kept in bak and written back after the print command.
-                        // Header and footer are written only when not null.
+                        // The old footer and header are kept and written back after the print
+                        // command. Header and footer are written only when not null.
                         bak = rk.GetValue("footer");
+                        bakHeader = rk.GetValue("header");
                         if (wb.PrintFooter != null)
                         {
                             rk.SetValue("footer", wb.PrintFooter);
@@ -228,7 +230,17 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
                     doc.execCommand("Print", true, null);
 
                     if (rk != null)
-                        rk.SetValue("footer", bak);
+                    {
+                        // A value that was not stored before is removed again.
+                        if (bak != null)
+                            rk.SetValue("footer", bak);
+                        else
+                            rk.DeleteValue("footer", false);
+                        if (bakHeader != null)
+                            rk.SetValue("header", bakHeader);
+                        else
+                            rk.DeleteValue("header", false);
+                    }
                 }
             }
         }

@@ -47,6 +47,8 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             var avm = this.DataContext as ArticleViewModel;
             if (avm == null)
                 return;
+            // Hooked on the first load only; a later load would subscribe and add the bindings again.
+            Loaded -= vwArticle_Loaded;
             avm.FocusSeachTextBox += avm_FocusSeachTextBox;
             
             var keyBinding = new KeyBinding(avm.DecreaseFont, new KeyGesture(Key.OemMinus, ModifierKeys.Control));

@@ -30,6 +30,8 @@ namespace RenneNex.MELLETRA.UI.Win.Views
 
             // Subscribed on Loaded, not in the constructor, because DataContext is only set by
             // then. A DataContext that is not a SearchViewmodel throws here.
+            // Hooked on the first load only; a later load would subscribe and add the bindings again.
+            this.Loaded -= new RoutedEventHandler(vwSearchBar_Loaded);
             svm.FocusSeachTextBox += new EventHandler<EventArgs>(svm_FocusSeachTextBox);
 
             // set wpf key bindings to the main window
