@@ -141,6 +141,7 @@ namespace RenneNex.MELLETRA.Tests
             Assert.True(Trefwoord.HasJoker);
             Assert.Equal(new[] { "banaan", "banket", "Breda" }, Words(Trefwoord));
             Assert.False(Dict.SearcherByFlowOrder(2).HasResult);
+            Assert.Empty(((SearcherElement)Dict.SearcherByFlowOrder(2)).RenderAutoCompleteList(21));
         }
 
         [Fact]
@@ -174,6 +175,7 @@ namespace RenneNex.MELLETRA.Tests
             Assert.Equal("<p>vrucht, geen appel</p>", Trefwoord.GetArtikelHtmlByIndex(4));
             Assert.Equal("<p>stad</p>", Main.SearchArticle("testwb", "breda"));
             Assert.Null(Main.SearchArticle("testwb", "kers"));
+            Assert.Null(Main.SearchArticle("onbekend", "breda"));
             Assert.Equal(new byte[] { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61 }, Main.GetImage("testwb", "appel.gif").ToArray());
         }
 
@@ -193,6 +195,17 @@ namespace RenneNex.MELLETRA.Tests
             }
             SearchAndWait("b*");
             Assert.Equal(new[] { "banaan", "banket", "Breda" }, Words(Trefwoord));
+
+            // A bit checked in a later group turns the filter on as well.
+            var twoGroups = new DictionaryElement();
+            foreach (string text in new[] { "Soort", "Land" })
+            {
+                var group = new GroupElement { Text = text };
+                group.Group.Add(new BitElement(text, 10));
+                twoGroups.Filters.Add(group);
+            }
+            twoGroups.Filters[1].Group[0].Checked = true;
+            Assert.True(twoGroups.GroupFilterOn);
         }
 
         [Fact]
@@ -281,6 +294,9 @@ namespace RenneNex.MELLETRA.Tests
             Dict.Order = 5;
             Dict.Visible = false;
             Dict.Article[0].Fontsize.Size = 14;
+            Private.Searcher.filename = "AnderLexicon";
+            var tweede = LoadDatasetsTests.MakeDataset("tweede", "uid='U-2' branded='RenneNex'");
+            File.WriteAllText(tweede.FullPathName, "kers\t<p>vrucht</p>\t\n");
             try
             {
                 UserSetting.Instance.Save();
@@ -289,9 +305,20 @@ namespace RenneNex.MELLETRA.Tests
                 Assert.False(Dict.Visible);
                 Assert.Equal(14d, Dict.FontSize);
                 Assert.Equal(14d, Dict.Article[0].Fontsize.Size);
+                Private.Searcher.AddWord(new PriveWoord("zon", WoordSoorten.zelfstandigNaamwoord));
+                Assert.Equal("zon", new UserLexiconClass("AnderLexicon").WoordAt(0).Trefwoord);
+
+                // A newly installed dataset gets an order of its own.
+                IniFile.Instance.Datasets.Add(tweede);
+                Main.CreateEngineObject();
+                Assert.Equal(3, UserSetting.Instance.Dictionaries.Select(d => d.Order).Distinct().Count());
             }
             finally
             {
+                IniFile.Instance.Datasets.Remove(tweede);
+                Private.Searcher.filename = "MijnRenneNexPriveLexicon";
+                UserSetting.Instance.Save();
+                Main.CreateEngineObject();
                 Dict.Visible = true;
             }
         }

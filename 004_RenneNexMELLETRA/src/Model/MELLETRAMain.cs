@@ -236,20 +236,24 @@ namespace RenneNex.MELLETRA.Model
     /// <summary>
     /// Runs on the caller's thread. It restricts the engine to the one dictionary, searches with
     /// filters ignored, and returns the first article, or null when nothing matches. The selection
-    /// stays on that dictionary afterwards.
+    /// stays on that dictionary afterwards. It holds searchLock, so the search thread does not
+    /// change the selection or the filter flag meanwhile.
     /// </summary>
     public string SearchArticle(string moniker, string searchCriteria)
     {
       Trace.Instance.Verbose("MELLETRAMain: SearchArticle {0} moniker:{1}", searchCriteria, moniker);
-      torromex.IgnoreFilter = true;
-      torromex.SelectAll(false);
-      torromex.Select(moniker, true);
-
-      TorromexSearcherQueryResult result = torromex.Search(searchCriteria, TorromexObject.SearcherNo.WordFormSimpleJoker, null);
-      torromex.IgnoreFilter = false;
-      if (result.Count > 0)
+      lock (searchLock)
       {
-        return result.Article(0, 0, false);
+        torromex.IgnoreFilter = true;
+        torromex.SelectAll(false);
+        torromex.Select(moniker, true);
+
+        TorromexSearcherQueryResult result = torromex.Search(searchCriteria, TorromexObject.SearcherNo.WordFormSimpleJoker, null);
+        torromex.IgnoreFilter = false;
+        if (result != null && result.Count > 0)
+        {
+          return result.Article(0, 0, false);
+        }
       }
 
       return null;
@@ -279,7 +283,8 @@ namespace RenneNex.MELLETRA.Model
           foreach (var dictionary in UserSetting.Instance.Dictionaries)
           {
               // Each dictionary gets the engine to itself: all dictionaries are deselected and
-              // only this one is selected before searching.
+              // only this one is selected before searching, under searchLock as in SearchArticle.
+              lock (searchLock)
               if (dictionary.Visible && dictionary.Locked == false)
               {
                   torromex.SelectAll(false);
@@ -493,6 +498,7 @@ namespace RenneNex.MELLETRA.Model
           catch (Exception Error)
           {
             Trace.Instance.Error("SearchSeq WordForm exception: " + Error);
+            item.IsSearching = false;
           }
         }
       }

@@ -47,6 +47,8 @@ namespace RenneNex.MELLETRA.Model
                 // "wait" makes the call return only after playback finishes.
                 strCommand = string.Format("play {0} wait", mciAlias);
                 returnValue = mciSendString(strCommand, null, 0, IntPtr.Zero);
+                // The opened device is closed whether or not it played.
+                mciSendString(string.Format("close {0}", mciAlias), null, 0, IntPtr.Zero);
                 if (returnValue == 0)
                     return true;
             }

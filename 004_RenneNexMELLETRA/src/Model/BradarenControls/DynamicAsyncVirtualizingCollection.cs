@@ -7,10 +7,11 @@ using RenneNex.MELLETRA.Repository.Torromex;
 
 namespace RenneNex.MELLETRA.Model.BradarenControls
 {
-    public class DynamicAsyncVirtualizingCollection<T> : AsyncVirtualizingCollection<T> where T : class
+    public class DynamicAsyncVirtualizingCollection<T> : AsyncVirtualizingCollection<T>, IDisposable where T : class
     {
         Timer timer;
         int loadCountInterval;
+        bool disposed;
 
         public DynamicAsyncVirtualizingCollection(IItemsProvider<T> itemsProvider, int pageSize, int pageTimeout, int loadCountInterval)
             : base(itemsProvider, pageSize, pageTimeout)
@@ -25,8 +26,22 @@ namespace RenneNex.MELLETRA.Model.BradarenControls
         {
             base.LoadCountCompleted(args);
             // Every completed count load re-arms a periodic reload; with loadCountInterval 5000
-            // the count is reloaded every 5 seconds, on a thread-pool thread.
-            timer.Change(TimeSpan.FromMilliseconds(loadCountInterval), TimeSpan.FromMilliseconds(loadCountInterval));
+            // the count is reloaded every 5 seconds, on a thread-pool thread, until Dispose.
+            lock (timer)
+                if (!disposed)
+                    timer.Change(TimeSpan.FromMilliseconds(loadCountInterval), TimeSpan.FromMilliseconds(loadCountInterval));
+        }
+
+        /// <summary>
+        /// Stops the periodic count reload, for a collection that is discarded.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (timer)
+            {
+                disposed = true;
+                timer.Dispose();
+            }
         }
 
         private void TimerCallback(object state)

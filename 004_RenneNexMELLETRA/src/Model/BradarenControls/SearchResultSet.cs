@@ -170,9 +170,9 @@ namespace RenneNex.MELLETRA.Model.BradarenControls
         // Selects a articleview and determines the article format
         private void SelectArticleView(int view)
         {
-            // When called with the current view, as the QueryResult setter does, the else branch
-            // resets the view to 0 with HTML format.
-            if (_searcherQueryResult != null && articleView != view)
+            // Also called with the current view, as the QueryResult setter does, so its format is
+            // read from the new result.
+            if (_searcherQueryResult != null)
             {
                 if (_searcherQueryResult.ArticleViewCount <= view)
 					view = _searcherQueryResult.ArticleViewCount - 1;
@@ -196,9 +196,9 @@ namespace RenneNex.MELLETRA.Model.BradarenControls
 			int firstindex = index - halfavail;
 			int endtindex = index + halfavail;
 			if (firstindex < 0) { firstindex = 0; }
-			// If the window would run past the end, sumresult is raised to the total count.
-			// FetchRange then clips it at the end.
-			if (endtindex > this.QueryResult.Count) { sumresult = this.QueryResult.Count; }
+			// If the window would run past the end, sumresult is raised to the total count, 0
+			// without a query result. FetchRange then clips it at the end.
+			if (endtindex > this.FetchCount()) { sumresult = this.FetchCount(); }
 			int countDummy;
 			ArrayList returnarray = new ArrayList();
 			

@@ -54,7 +54,8 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
       {
         foreach (GroupElement item in this.Filters)
         {
-          return this.CheckFilterGroup(item.Group);
+          if (this.CheckFilterGroup(item.Group))
+            return true;
         }
         return false;
       }

@@ -29,7 +29,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             set { this["number"] = value; }
         }
 
-        [ConfigurationProperty("checked", IsRequired = true, DefaultValue=false)]
+        [ConfigurationProperty("checked", IsRequired = false, DefaultValue=false)]
         public bool Checked
         {
             get { return (bool)this["checked"]; }

@@ -22,7 +22,6 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         #region Konstructors
         public PrivateLexiconSearcherElement()
         {
-            _userlexicon = new ViewModel.UserLexicon.UserLexiconClass(filename);
             _resultDatacollection = new BradarenControls.VirtualizingCollection<ResultData>(this);
 
         }
@@ -99,17 +98,19 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         public void SearchUserLexicon(String pattern, String filter)
         {
             Trace.Instance.Verbose("PrivateLexiconElement: SearchUserLexicon pattern {0} with filter {1} ", pattern, filter);
-            // Searching is raised only when the flag changes, and nothing here sets it back to
-            // false, so later searches raise no event.
+            // Searching is raised only when the flag changes: once as the search starts and once as
+            // it ends.
             IsSearching = true;
             if (pattern != null && _userlexicon != null)
             {
                 // ItemIndex takes whatever search returns; it is -1 when the pattern is null or
                 // there is no lexicon.
                 ItemIndex = _userlexicon.search(pattern, filter);
+                IsSearching = false;
                 return;
             }
             ItemIndex = -1;
+            IsSearching = false;
         }
 
         public void ExportLexicon(string fileName)
@@ -127,7 +128,15 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             }
         }
 
-        private UserLexicon.UserLexiconClass _userlexicon;
+        private UserLexicon.UserLexiconClass _lexicon;
+
+        /// <summary>
+        /// Opened on first use, so filename is read after the configuration has set it.
+        /// </summary>
+        private UserLexicon.UserLexiconClass _userlexicon
+        {
+            get { return _lexicon ?? (_lexicon = new ViewModel.UserLexicon.UserLexiconClass(filename)); }
+        }
 
         public int FetchCount()
         {

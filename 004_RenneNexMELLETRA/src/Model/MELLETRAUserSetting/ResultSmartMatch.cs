@@ -25,8 +25,8 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         public string Headword { get; set; }
         public string SpecialLexPath { get; set; }
         /// <summary>
-        /// Every call returns the whole suggestion list numbered from 0, whatever startIndex and
-        /// count are. It returns null when there are no suggestions.
+        /// Returns the suggestions from startIndex on, at most count of them, each with its index in
+        /// the list. It returns null when there are no suggestions.
         /// </summary>
         public IList<ResultData> FetchRange(int startIndex, int count, out int overallCount)
         {
@@ -38,7 +38,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
                 if (results != null)
                 {
                     IList<ResultData> list = new List<ResultData>();
-                    for (int i = 0; i < results.Count; i++)
+                    for (int i = startIndex; i < results.Count && i < startIndex + count; i++)
                     {
                         ResultData data = new ResultData(i, results[i].Text);
                         list.Add(data);
@@ -78,8 +78,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
 
         /// <summary>
         /// Cached on the last headword: the lexicon is opened only when the word changes. If the
-        /// file is missing, the cache and _previousword stay as they were, so the earlier result
-        /// (or null) is returned and the next call tries again.
+        /// file is missing, null is returned and no word is cached, so the next call tries again.
         /// </summary>
         private List<TermSuggestion> InternalResult(string headword)
         {
@@ -93,6 +92,11 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
                     _cacheList = TermMatcher.TermMatcher.Match(Headword);
                     TermMatcher.TermMatcher.CloseLexicons();
                     _previousword = headword;
+                }
+                else
+                {
+                    _cacheList = null;
+                    _previousword = null;
                 }
             }
 

@@ -199,12 +199,12 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         }
 
         /// <summary>
-        /// Like the overload without an index, this needs a query result and starts the list at its
-        /// Initial entry.
+        /// Starts the list at the query result's Initial entry; without a query result the list is
+        /// empty.
         /// </summary>
         public ArrayList RenderAutoCompleteList(int sumResults)
         {
-            return _resultSet.RenderAutoCompleteArray(this._resultSet.QueryResult.Initial, sumResults);
+            return _resultSet.RenderAutoCompleteArray(this.ItemIndex, sumResults);
         }
 
         private bool _resultFound;

@@ -114,9 +114,9 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             int k = 0;
             if (list.Count > 0)
             {
-                // k starts at the highest stored Order. Dictionaries added below are numbered
-                // onward from it.
-                k = list.Max(d => d.Order);
+                // k starts after the highest stored Order, the private dictionary's included.
+                // Dictionaries added below are numbered onward from it.
+                k = System.Math.Max(list.Max(d => d.Order), _section.PrivateDictionary.Order) + 1;
             }
 
             FeatureXmlReader featurereader = new FeatureXmlReader();
