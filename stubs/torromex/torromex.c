@@ -707,15 +707,15 @@ EXPORT BOOL torromexSearcherQueryPropertyReleaseUtf16(void *query, uint32_t resu
     return release(query, data, err);
 }
 
-/* The sign is that of text2 against text1: the callers pass (other, this) and (pattern, word). */
+/* The sign is that of text1 against text2, as strcmp's; a null string sorts first. */
 EXPORT int32_t torromexCompareSensitiveUtf16(const u16 *text1, const u16 *text2, BOOL exact)
 {
-    if (!text1 || !text2) return text1 ? -1 : text2 ? 1 : 0;
-    return collate(text2, text1, 1, exact != 0);
+    if (!text1 || !text2) return text1 ? 1 : text2 ? -1 : 0;
+    return collate(text1, text2, 1, exact != 0);
 }
 
 EXPORT int32_t torromexCompareInsensitiveUtf16(const u16 *text1, const u16 *text2, BOOL exact)
 {
-    if (!text1 || !text2) return text1 ? -1 : text2 ? 1 : 0;
-    return collate(text2, text1, 0, exact != 0);
+    if (!text1 || !text2) return text1 ? 1 : text2 ? -1 : 0;
+    return collate(text1, text2, 0, exact != 0);
 }

@@ -227,11 +227,24 @@ namespace RenneNex.MELLETRA.Tests
             lexicon.SearchUserLexicon("ka*", null);
             Assert.Equal(new[] { "kast", "kat" }, Words(lexicon));
             Assert.Contains("de kat\r\nslaapt #1", lexicon.GetArtikelHtmlByIndex(1));
+            // A word is found at its place in the list; a '(' in a wildcard search is taken as itself.
+            lexicon.SearchUserLexicon("kat", "");
+            Assert.Equal(1, lexicon.ItemIndex);
+            lexicon.SearchUserLexicon("kat(*", "");
+            Assert.Empty(Words(lexicon));
+            lexicon.SearchUserLexicon("(*|kast", "");
+            Assert.Equal(new[] { "kast" }, Words(lexicon));
 
             BitElement werkwoord = Private.Filters[0].Group.Cast<BitElement>().Single(b => b.Number == 14);
             werkwoord.Checked = true;
             lexicon.SearchUserLexicon("*", Private.MakeFilterString());
             werkwoord.Checked = false;
+            Assert.Equal(new[] { "lopen" }, Words(lexicon));
+            // An AND/OR search takes the filter given with it, an empty one too.
+            lexicon.SearchUserLexicon("kat|lopen", "");
+            Assert.Equal(new[] { "kat", "lopen" }, Words(lexicon));
+            lexicon.SearchUserLexicon("k*", "");
+            lexicon.SearchUserLexicon("ka*|lopen", Private.Filter);
             Assert.Equal(new[] { "lopen" }, Words(lexicon));
 
             // Read back from the lexicon's own file; exported and imported into an emptied lexicon.
@@ -246,6 +259,14 @@ namespace RenneNex.MELLETRA.Tests
                     lexicon.AddWord(import.get_WoordAt(i));
             lexicon.SearchUserLexicon("", null);
             Assert.Equal(new[] { "kast", "kat", "lopen" }, Words(lexicon));
+
+            // A failed export is reported; a lexicon file read only in part is not saved over.
+            Assert.ThrowsAny<IOException>(() => lexicon.ExportLexicon(Path.Combine(fixture.Home, "weg", "export.txt")));
+            string partial = Path.Combine(fixture.Home, "kapot.txt");
+            File.WriteAllText(partial, "[VDEGW EXPORT]\nkat\nzelfstandigNaamwoord\nNN\nNE\nEN\nNF\nFN\nND\nDN\n0\nhond\ndier\n");
+            var partlyRead = new UserLexiconClass(partial);
+            Assert.ThrowsAny<IOException>(() => partlyRead.DeleteWord(0));
+            Assert.Contains("hond", File.ReadAllText(partial));
         }
 
         [Fact]
@@ -320,6 +341,27 @@ namespace RenneNex.MELLETRA.Tests
                 UserSetting.Instance.Save();
                 Main.CreateEngineObject();
                 Dict.Visible = true;
+            }
+
+            // A fractional size in the feature file reads the same where the decimal sign is a comma.
+            var size = (System.Xml.XmlAttribute)fixture.Dataset.FeatureXml.SelectSingleNode("article/view/fontSize/@size");
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            double stored = Dict.FontSize;
+            size.Value = "12.5";
+            Dict.FontSize = 0;
+            UserSetting.Instance.Save();
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            try
+            {
+                Main.CreateEngineObject();
+                Assert.Equal(12.5d, Dict.FontSize);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                size.Value = "12";
+                Dict.FontSize = stored;
+                UserSetting.Instance.Save();
             }
         }
 

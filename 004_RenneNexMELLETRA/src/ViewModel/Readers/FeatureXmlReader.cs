@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -426,7 +427,7 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
 
                     if (fontSizeNode.Attributes.GetNamedItem("size") != null)
                     {
-                        fontSizeElement.Size = Convert.ToDouble(fontSizeNode.Attributes.GetNamedItem("size").Value);
+                        fontSizeElement.Size = Convert.ToDouble(fontSizeNode.Attributes.GetNamedItem("size").Value, CultureInfo.InvariantCulture);
                         // A FontSize of 0 on the dictionary is taken to mean not yet set, so the
                         // file value is taken once; after that the stored user size wins over the
                         // file.
@@ -446,10 +447,9 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                         fontSizeElement.Unit = fontSizeNode.Attributes.GetNamedItem("unit").Value;
                     }
 
-                    // These translations are read from the view node, not from the fontSize node,
-                    // so the font size gets the article's own translations. The fold, unfold and
-                    // selected-text loops below do the same.
-                    foreach (XmlNode xnTranslation in node.SelectNodes("translation"))
+                    // These translations are read from the fontSize node itself. The fold, unfold
+                    // and selected-text loops below do the same with their own nodes.
+                    foreach (XmlNode xnTranslation in fontSizeNode.SelectNodes("translation"))
                     {
                         TranslationElement trEelement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
@@ -479,7 +479,7 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     foldContextElement.Text = foldContextNode.Attributes.GetNamedItem("text").Value;
                     foldContextElement.Javascript = foldContextNode.Attributes.GetNamedItem("javascript").Value;
                     
-                    foreach (XmlNode xnTranslation in node.SelectNodes("translation"))
+                    foreach (XmlNode xnTranslation in foldContextNode.SelectNodes("translation"))
                     {
                         TranslationElement trEelement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
@@ -500,7 +500,7 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     foldContextElement.Text = unfoldContextNode.Attributes.GetNamedItem("text").Value;
                     foldContextElement.Javascript = unfoldContextNode.Attributes.GetNamedItem("javascript").Value;
                     
-                    foreach (XmlNode xnTranslation in node.SelectNodes("translation"))
+                    foreach (XmlNode xnTranslation in unfoldContextNode.SelectNodes("translation"))
                     {
                         TranslationElement trEelement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
@@ -522,7 +522,7 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     getSelectedTextElement.Text = getSelectedTextNode.Attributes.GetNamedItem("text").Value;
                     getSelectedTextElement.Javascript = getSelectedTextNode.Attributes.GetNamedItem("javascript").Value;
 
-                    foreach (XmlNode xnTranslation in node.SelectNodes("translation"))
+                    foreach (XmlNode xnTranslation in getSelectedTextNode.SelectNodes("translation"))
                     {
                         TranslationElement trEelement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),

@@ -110,7 +110,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
             PriveWoord thisPriveWoord = this;
             PriveWoord other = (PriveWoord)obj;
 
-            return TorromexCompare.CompareSensitive(other.Trefwoord, thisPriveWoord.Trefwoord, true);
+            return TorromexCompare.CompareSensitive(thisPriveWoord.Trefwoord, other.Trefwoord, true);
         }
 
         #endregion

@@ -165,7 +165,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
         {
             Privewoord me = this;
             Privewoord obj1 = (Privewoord)obj;
-            return TorromexCompare.CompareSensitive(obj1.Trefwoord, me.Trefwoord, true);
+            return TorromexCompare.CompareSensitive(me.Trefwoord, obj1.Trefwoord, true);
         }
     }
 }

@@ -129,9 +129,10 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 		/// </summary>
 		private bool InitialiseRawReader() {
 			int lineno = 1;
+			StreamReader sr = null;
 			try {
 
-				StreamReader sr = new StreamReader(path);
+				sr = new StreamReader(path);
 				string s = sr.ReadLine();
 
 				if (s == null) {
@@ -192,6 +193,8 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				
 				return true;
 			} catch {
+				if (sr != null)
+					sr.Close();
 				return false;
 			}
 		}
@@ -215,13 +218,15 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 		}
 		
 		/// <summary>
-		/// Writes to fileName when one is given, otherwise over the lexicon file. Any I/O error is
-		/// swallowed, so a failed save gives no sign to the caller.
+		/// Writes to fileName when one is given, otherwise over the lexicon file. The lexicon file is
+		/// not written over unless it was loaded whole. A failed save throws to the caller.
 		/// </summary>
 		internal void Save(string fileName = null) {
+			if (string.IsNullOrEmpty(fileName) && !_initStatus)
+				throw new IOException("The user lexicon was not loaded whole, so it is not saved over: " + path);
+			StreamWriter sw = null;
 			try {
 				PriveWoord pw = new PriveWoord();
-				StreamWriter sw;
 				if (!string.IsNullOrEmpty(fileName)) {
 					sw = new StreamWriter(fileName);
 				} else {
@@ -256,6 +261,9 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 
 				sw.Close();
 			} catch  {
+				if (sw != null)
+					sw.Close();
+				throw;
 			}
 		}
 		
@@ -429,12 +437,12 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			if (pattern.Contains("*") || pattern.Contains("?")) {
 				// "*" becomes \S* and "?" becomes \S, anchored only at the start. So "ka*" matches
 				// any headword whose folded form begins with "ka", case ignored. Other regex
-				// characters in the pattern are not escaped.
+				// characters in the pattern are escaped, so they match themselves.
 				_jokerZoek = true;
-				rejpattern = pattern;
+				rejpattern = Regex.Escape(pattern);
 
-            	rejpattern = rejpattern.Replace("*", @"\S*");
-            	rejpattern = rejpattern.Replace("?", @"\S");
+            	rejpattern = rejpattern.Replace(@"\*", @"\S*");
+            	rejpattern = rejpattern.Replace(@"\?", @"\S");
 				rejpattern = rennenex_conversion(rejpattern);
 				rejpattern = "^" + rejpattern;
 				jokerExp = new Regex(rejpattern, RegexOptions.IgnoreCase);
@@ -455,7 +463,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				if (Plijst.Count > 0) {
 					pw = (PriveWoord)Plijst[ret];
 					// The scan stops at the last entry, so ret never goes past Count - 1.
-					while (TorromexCompare.CompareInsensitive(rennenex_conversion(pattern), rennenex_conversion(pw.Trefwoord), false) < 0 && (ret < Plijst.Count - 1)) {
+					while (TorromexCompare.CompareInsensitive(rennenex_conversion(pattern), rennenex_conversion(pw.Trefwoord), false) > 0 && (ret < Plijst.Count - 1)) {
 						ret++;
 						pw = (PriveWoord)Plijst[ret];
 						fuzzyflag = true;
@@ -474,7 +482,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				}
 				if (_jLijst.Count > 0) {
 					pw = (PriveWoord)_jLijst[ret];
-					while (TorromexCompare.CompareInsensitive(rennenex_conversion(pattern), rennenex_conversion(pw.Trefwoord), false) < 0 && (ret < _jLijst.Count - 1)) {
+					while (TorromexCompare.CompareInsensitive(rennenex_conversion(pattern), rennenex_conversion(pw.Trefwoord), false) > 0 && (ret < _jLijst.Count - 1)) {
 						ret++;
 						pw = (PriveWoord)_jLijst[ret];
 						fuzzyflag = true;
@@ -505,11 +513,13 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 		/// <summary>
 		/// Normalises the operators to single spaces, then evaluates the terms from left to right
 		/// with no precedence. For example, "a+b|c" is evaluated as (a AND b) OR c. The first term,
-		/// having no operator before it, only sets the starting vector. The result is placed in
-		/// _jLijst and the method always returns 0.
+		/// having no operator before it, only sets the starting vector. Each term is filtered by
+		/// filter's word classes. The result is placed in _jLijst and the method always returns 0.
 		/// </summary>
 		int expression_search(string pattern, string filter) {
 			int ret = 0;
+			precompute_filter_values(filter);
+			_filterZoek = true;
 			BitArray cbv = new BitArray(Plijst.Count, false);
 			BitArray nbv = new BitArray(Plijst.Count, false);
 
@@ -552,9 +562,9 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
             // Removes one surrounding double quote at each end of the term.
             ct = Regex.Replace(ct, @"^""", "");
             ct = Regex.Replace(ct, @"""$", "");
-			string rejpattern = ct;
-			rejpattern = rejpattern.Replace("*", @"\S*");
-			rejpattern = rejpattern.Replace("?", @"\S");
+			string rejpattern = Regex.Escape(ct);
+			rejpattern = rejpattern.Replace(@"\*", @"\S*");
+			rejpattern = rejpattern.Replace(@"\?", @"\S");
 			rejpattern = rennenex_conversion(rejpattern);
 			rejpattern = "^" + rejpattern;
 			Regex jokerExp = new Regex(rejpattern, RegexOptions.IgnoreCase);
@@ -789,7 +799,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 	#region van de MS woordenlijst sorteer code
 	/// <summary>
 	/// Native collation compares from torromex.dll. The sign of the result gives the order of text1 and
-	/// text2.
+	/// text2: negative when text1 sorts before text2.
 	/// </summary>
 	public sealed class TorromexCompare {
 		[DllImport("torromex.dll", EntryPoint = "torromexCompareSensitiveUtf16")]
