@@ -265,7 +265,7 @@ namespace RenneNex.MELLETRA.Tests
             string partial = Path.Combine(fixture.Home, "kapot.txt");
             File.WriteAllText(partial, "[VDEGW EXPORT]\nkat\nzelfstandigNaamwoord\nNN\nNE\nEN\nNF\nFN\nND\nDN\n0\nhond\ndier\n");
             var partlyRead = new UserLexiconClass(partial);
-            Assert.ThrowsAny<IOException>(() => partlyRead.DeleteWord(0));
+            partlyRead.DeleteWord(0);
             Assert.Contains("hond", File.ReadAllText(partial));
         }
 

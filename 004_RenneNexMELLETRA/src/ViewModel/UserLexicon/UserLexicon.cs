@@ -218,12 +218,13 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 		}
 		
 		/// <summary>
-		/// Writes to fileName when one is given, otherwise over the lexicon file. The lexicon file is
-		/// not written over unless it was loaded whole. A failed save throws to the caller.
+		/// Writes to fileName when one is given, otherwise over the lexicon file. As in Dispose, the
+		/// lexicon file is not written over unless it was loaded whole. A failed write throws to the
+		/// caller.
 		/// </summary>
 		internal void Save(string fileName = null) {
 			if (string.IsNullOrEmpty(fileName) && !_initStatus)
-				throw new IOException("The user lexicon was not loaded whole, so it is not saved over: " + path);
+				return;
 			StreamWriter sw = null;
 			try {
 				PriveWoord pw = new PriveWoord();
