@@ -28,11 +28,13 @@ namespace RenneNex.MELLETRA.UI.Win.Views
         void vwDictionary_Loaded(object sender, RoutedEventArgs e)
         {
             DictionaryViewModel dvm = this.DataContext as DictionaryViewModel;
+            // Hooked on the first load only; a later load would subscribe and add the bindings again.
+            this.Loaded -= new RoutedEventHandler(vwDictionary_Loaded);
             dvm.FocusSeacher += new EventHandler<System.EventArgs>(dvm_FocusSeach);
             dvm.ToggleFilter += new EventHandler<System.EventArgs>(dvm_ToggleFilter);
 
             // Ctrl+T and Alt+F are bound on the hosting window so they work wherever focus is in
-            // that window; each load adds them again.
+            // that window.
             KeyBinding keyBinding = new KeyBinding(dvm.FocusSearcherCommand, new KeyGesture(Key.T, ModifierKeys.Control));
             Window mw = Window.GetWindow(this);
             if (mw != null)
