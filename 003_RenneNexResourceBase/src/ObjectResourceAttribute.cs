@@ -28,12 +28,10 @@ namespace RenneNex.ResourceBase
         /// <summary>
         /// Creates an object resource provider
         /// </summary>
-        /// <param name="Name">Name of the module.</param>
-        public ObjectResourceAttribute(string Name)
+        /// <param name="name">Name of the module.</param>
+        public ObjectResourceAttribute(string name)
         {
-            // The parameter hides the property, so this. is required; without it the parameter
-            // assigns to itself and Name stays null.
-            this.Name = Name; 
+            Name = name;
         }
     }
 }
