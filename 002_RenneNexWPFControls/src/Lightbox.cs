@@ -472,18 +472,18 @@ namespace RenneNex.WPF.Controls
         {
             this.Cursor = System.Windows.Input.Cursors.Arrow;
         }
-        bool _CloseButtonCLicking = false;
+        bool _closeButtonClicking = false;
         /// <summary>
         /// Same press-then-release rule. Closing collapses both the close grid and the whole
         /// control.
         /// </summary>
         void _CloseButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            _CloseButtonCLicking = true;
+            _closeButtonClicking = true;
         }
         void _CloseButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (_CloseButtonCLicking == false)
+            if (_closeButtonClicking == false)
             {
                 return;
             }
@@ -493,7 +493,7 @@ namespace RenneNex.WPF.Controls
                 _CloseGrid.Height = 0;
             }
             Visibility = System.Windows.Visibility.Collapsed;
-            _CloseButtonCLicking = false;
+            _closeButtonClicking = false;
         }
         /// <summary>
         /// P and N repeat Left and Right. Focus is taken back after every key so later key presses
