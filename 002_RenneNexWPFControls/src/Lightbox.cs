@@ -23,7 +23,7 @@ namespace RenneNex.WPF.Controls
             SetValue(ImageSourcesProperty, new ObservableCollection<LightboxImage>());
         }
 
-        private Image m__CloseButton;
+        private Image _closeButtonImage;
         /// <summary>
         /// The setter detaches the mouse handlers from the old image before attaching them to the
         /// new one. A re-applied template therefore never leaves handlers on a stale part, and the
@@ -31,23 +31,23 @@ namespace RenneNex.WPF.Controls
         /// </summary>
         private Image _CloseButton
         {
-            get { return m__CloseButton; }
+            get { return _closeButtonImage; }
             set
             {
-                if (m__CloseButton != null)
+                if (_closeButtonImage != null)
                 {
-                    m__CloseButton.MouseEnter -= _CloseButton_MouseEnter;
-                    m__CloseButton.MouseLeave -= _CloseButton_MouseLeave;
-                    m__CloseButton.MouseLeftButtonDown -= _CloseButton_MouseLeftButtonDown;
-                    m__CloseButton.MouseLeftButtonUp -= _CloseButton_MouseLeftButtonUp;
+                    _closeButtonImage.MouseEnter -= _CloseButton_MouseEnter;
+                    _closeButtonImage.MouseLeave -= _CloseButton_MouseLeave;
+                    _closeButtonImage.MouseLeftButtonDown -= _CloseButton_MouseLeftButtonDown;
+                    _closeButtonImage.MouseLeftButtonUp -= _CloseButton_MouseLeftButtonUp;
                 }
-                m__CloseButton = value;
-                if (m__CloseButton != null)
+                _closeButtonImage = value;
+                if (_closeButtonImage != null)
                 {
-                    m__CloseButton.MouseEnter += _CloseButton_MouseEnter;
-                    m__CloseButton.MouseLeave += _CloseButton_MouseLeave;
-                    m__CloseButton.MouseLeftButtonDown += _CloseButton_MouseLeftButtonDown;
-                    m__CloseButton.MouseLeftButtonUp += _CloseButton_MouseLeftButtonUp;
+                    _closeButtonImage.MouseEnter += _CloseButton_MouseEnter;
+                    _closeButtonImage.MouseLeave += _CloseButton_MouseLeave;
+                    _closeButtonImage.MouseLeftButtonDown += _CloseButton_MouseLeftButtonDown;
+                    _closeButtonImage.MouseLeftButtonUp += _CloseButton_MouseLeftButtonUp;
                 }
             }
         }
