@@ -151,7 +151,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			get
 			{
-				return (int)count;
+				return count;
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			get
 			{
-				return (int)initial;
+				return initial;
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			get
 			{
-				return (int)model;
+				return model;
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			get
 			{
-				return (int)headwordViewCount;
+				return headwordViewCount;
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			get
 			{
-				return (int)articleViewCount;
+				return articleViewCount;
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 		public String Property(Int32 result, TorromexWrapper.TorromexParameterId property)
 		{
-			result = Truncate(result, (Int32)this.count);
+			result = Truncate(result, this.count);
 
 			// Null is returned when the handle is zero, when the engine returns no data, or on any
 			// failure.
@@ -301,7 +301,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			// them.
 			if (this.headwordViewFormat == null) return (int)TorromexWrapper.TorromexFormat.torromexFormatText;
 
-			view = Truncate(view, (Int32)this.headwordViewCount);
+			view = Truncate(view, this.headwordViewCount);
 
 			return this.headwordViewFormat[view];
 		}
@@ -317,7 +317,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			if (this.articleViewFormat == null) return (int)TorromexWrapper.TorromexFormat.torromexFormatText;
 
-			view = Truncate(view, (Int32)this.articleViewCount);
+			view = Truncate(view, this.articleViewCount);
 
 			return this.articleViewFormat[view];
 		}
@@ -332,7 +332,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		public Boolean FormHeadwordToSelect(string pattern)
 		{
 			int view = 0, result = 0;
-			string temp = string.Empty;
+			string headword = string.Empty;
 
 			try
 			{
@@ -352,7 +352,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 						}
 						if ((IntPtr.Zero != data) && (0 != data.ToInt64()))
 						{
-							temp = Marshal.PtrToStringUni(data);
+							headword = Marshal.PtrToStringUni(data);
 
 							if (!TorromexWrapper.SearcherQueryHeadwordRelease(queryHandle, (uint)result, (uint)view, data, out torromexErr) &&
 								(TorromexWrapper.TorromexErr.torromexErrNone != torromexErr))
@@ -361,8 +361,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 							}
 						}
 
-						temp = PrepareWord(temp);
-						if (pattern.Equals(temp))
+						headword = PrepareWord(headword);
+						if (pattern.Equals(headword))
 						{
 							// This overwrites the value read from the engine, so Initial now
 							// points at the first result whose prepared headword equals the
@@ -394,20 +394,20 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		/// <returns></returns>
 		private static string PrepareWord(string input)
 		{
-			string temp = input;
-			temp = System.Text.RegularExpressions.Regex.Replace(temp, "\u00AD", string.Empty);
+			string word = input;
+			word = System.Text.RegularExpressions.Regex.Replace(word, "\u00AD", string.Empty);
 			// Every "<b>" is removed, but only when the word starts with one.
-			if (temp.StartsWith("<b>")) temp = temp.Replace("<b>", string.Empty);
+			if (word.StartsWith("<b>")) word = word.Replace("<b>", string.Empty);
 
 			int ix;
 			// Cutting starts only after the first character, so a word that begins with "<" is
 			// kept whole. For example, "<b>Haus</b>" becomes "Haus</b>" and then "Haus".
-			if ((ix = temp.IndexOf("<")) > 0)
+			if ((ix = word.IndexOf("<")) > 0)
 			{
-				temp = temp.Substring(0, ix);
+				word = word.Substring(0, ix);
 			}
 
-			return temp;
+			return word;
 		}
 
 		/// <summary>
@@ -421,8 +421,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			// Out-of-range indices are clamped, not rejected, so a call with a bad index returns
 			// the nearest valid entry.
-			result = Truncate(result, (Int32)this.count);
-			view = Truncate(view, (Int32)this.headwordViewCount);
+			result = Truncate(result, this.count);
+			view = Truncate(view, this.headwordViewCount);
 
 			// Unlike Property and Article, this returns an empty string rather than null when
 			// there is no data or a call fails.
@@ -479,16 +479,16 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 			// yields false.
 			if (IntPtr.Zero == queryHandle) return false;
 
-			result = Truncate(result, (Int32)this.count);
+			result = Truncate(result, this.count);
 
-			bool success = false;
+			bool isSet = false;
 
 			try
 			{
 				if ((IntPtr.Zero != queryHandle) && (0 != queryHandle.ToInt64()))
 				{
 					// This returns the state of the single bit bitNo for the given result.
-					success = TorromexWrapper.SearcherQueryFilterBitGet(queryHandle, bitNo, (uint)result);
+					isSet = TorromexWrapper.SearcherQueryFilterBitGet(queryHandle, bitNo, (uint)result);
 				}
 			}
 			catch (Exception exception)
@@ -497,7 +497,7 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 				Trace.Instance.Error(exception);
 			}
 
-			return success;
+			return isSet;
 		}
 
 
@@ -511,8 +511,8 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
 		public String Article(Int32 result, Int32 view, Boolean raw)
 		{
-			result = Truncate(result, (Int32)this.count);
-			view = Truncate(view, (Int32)this.articleViewCount);
+			result = Truncate(result, this.count);
+			view = Truncate(view, this.articleViewCount);
 
 			string text = null;
 
@@ -567,9 +567,9 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 		{
 			// Both indices are clamped on their own, so two different out-of-range indices can
 			// both land on the last result and compare as identical.
-			result1 = Truncate(result1, (Int32)this.count);
-			result2 = Truncate(result2, (Int32)this.count);
-			view = Truncate(view, (Int32)this.articleViewCount);
+			result1 = Truncate(result1, this.count);
+			result2 = Truncate(result2, this.count);
+			view = Truncate(view, this.articleViewCount);
 
 			bool identical = false;
 
