@@ -121,15 +121,15 @@ namespace RenneNex.MELLETRA.Repository.Torromex
         {
             this.noSelected = 0;
 
-            foreach (TorromexDataset torromex in this.torromexDatasets)
+            foreach (TorromexDataset dataset in this.torromexDatasets)
             {
                 // Filter on moniker, except when (moniker==null)
-                if (moniker == null || torromex.Moniker == moniker)
+                if (moniker == null || dataset.Moniker == moniker)
                 {
-                    torromex.Selected = select;
+                    dataset.Selected = select;
                 }
 
-                if (torromex.Selected)
+                if (dataset.Selected)
                 {
                     this.noSelected++;
                 }
@@ -170,37 +170,37 @@ namespace RenneNex.MELLETRA.Repository.Torromex
                 {
                     uint resourceNo = 0;
 
-                    IntPtr hData = TorromexCache.Instance.GetHandle(imageDataset);
+                    IntPtr hFile = TorromexCache.Instance.GetHandle(imageDataset);
 
                     TorromexWrapper.TorromexErr outErr;
-                    bool bFind = TorromexWrapper.ResourceFind(hData, resourceName, out resourceNo, out outErr);
+                    bool found = TorromexWrapper.ResourceFind(hFile, resourceName, out resourceNo, out outErr);
                     if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceFind failed: resource " + resourceName + " not found, error=" + outErr);
                         return null;
                     }
 
-                    if (false == bFind)
+                    if (false == found)
                     {
                         return null;
                     }
 
-                    uint sz = TorromexWrapper.ResourceBytes(hData, resourceNo, out outErr);
+                    uint size = TorromexWrapper.ResourceBytes(hFile, resourceNo, out outErr);
                     if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceBytes failed: resource=" + resourceName + ", resourceNo=" + resourceNo + ", error=" + outErr);
                         return null;
                     }
 
-                    byte[] buf = new byte[sz];
-                    TorromexWrapper.ResourceRead(hData, resourceNo, 0, buf, (uint)(buf.Length), out outErr);
+                    byte[] buffer = new byte[size];
+                    TorromexWrapper.ResourceRead(hFile, resourceNo, 0, buffer, (uint)buffer.Length, out outErr);
                     if (outErr != TorromexWrapper.TorromexErr.torromexErrNone)
                     {
                         Trace.Instance.Error("ResourceRead failed: resource=" + resourceName + ", resourceNo=" + resourceNo + ", error=" + outErr);
                         return null;
                     }
 
-                    return new MemoryStream(buf);
+                    return new MemoryStream(buffer);
                 }
             }
             return null;
@@ -222,24 +222,24 @@ namespace RenneNex.MELLETRA.Repository.Torromex
                 }
             }
 
-            foreach (TorromexDataset torromex in this.torromexDatasets)
+            foreach (TorromexDataset dataset in this.torromexDatasets)
             {
-                if (torromex.Selected)
+                if (dataset.Selected)
                 {
-                    TorromexSearcherQueryResult prefix = null;
+                    TorromexSearcherQueryResult result = null;
                     
                     if (!this.ignoreFilter && !String.IsNullOrEmpty(Filter))
                     {
-                        TorromexFilter filter = new TorromexFilter(TorromexCache.Instance.GetHandle(torromex), (int)searcherNo, Filter);
-                        prefix = filter.Query(pattern);
+                        TorromexFilter filter = new TorromexFilter(TorromexCache.Instance.GetHandle(dataset), (int)searcherNo, Filter);
+                        result = filter.Query(pattern);
                         filter.Dispose();
                     }
                     else
                     {
-                        prefix = SearcherQuery(TorromexCache.Instance.GetHandle(torromex), pattern, searcherNo);
+                        result = SearcherQuery(TorromexCache.Instance.GetHandle(dataset), pattern, searcherNo);
                     }
 
-                    return prefix;
+                    return result;
                 }
             }
             return null;
@@ -250,13 +250,13 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             Trace.Instance.Verbose("TORROMEXObject: NormalSearch('{0}','{1}')", new object[] { pattern, searcherNo });
 
             TorromexWrapper.TorromexErr outErr;
-            IntPtr hresult = TorromexWrapper.SearcherQuery(handle, (int)searcherNo, pattern, out outErr);
+            IntPtr hResult = TorromexWrapper.SearcherQuery(handle, (int)searcherNo, pattern, out outErr);
             if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
                 Trace.Instance.Error("SearcherQuery() failed: " + outErr);
                 return null;
             }
-            return new TorromexSearcherQueryResult(hresult);
+            return new TorromexSearcherQueryResult(hResult);
         }
 
         public void LoadDatasets(List<Dataset> datasets)
