@@ -35,17 +35,17 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             lock (handleLock)
             {
                 // if exists just return existing handle
-                IntPtr tix;
-                tix = FindHandle(ds.Moniker);
-                if (tix != IntPtr.Zero)
-                    return tix;
+                IntPtr handle;
+                handle = FindHandle(ds.Moniker);
+                if (handle != IntPtr.Zero)
+                    return handle;
 
                 // It doesn't exist so we have to find a suitable handle
-                tix = OpenDataset(ds);
-                if (tix != IntPtr.Zero)
-                    handles.Add(new KeyValuePair<string, IntPtr>(ds.Moniker, tix));
+                handle = OpenDataset(ds);
+                if (handle != IntPtr.Zero)
+                    handles.Add(new KeyValuePair<string, IntPtr>(ds.Moniker, handle));
 
-                return tix;
+                return handle;
             }
         }
 
@@ -73,10 +73,10 @@ namespace RenneNex.MELLETRA.Repository.Torromex
             {
                 TorromexWrapper.FileClose(handle, out err);
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
-                Trace.Instance.Error("CloseDataset: " + handle.ToString() + " failed, exception: " + x.ToString());
-                Trace.Instance.Error(x);
+                Trace.Instance.Error("CloseDataset: " + handle.ToString() + " failed, exception: " + ex.ToString());
+                Trace.Instance.Error(ex);
             }
             if (err != TorromexWrapper.TorromexErr.torromexErrNone)
                 Trace.Instance.Error("CloseDataset failed, error=" + err);
@@ -88,37 +88,37 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
             Debug.AutoFlush = true;
 
-            IntPtr tix = IntPtr.Zero;
+            IntPtr handle = IntPtr.Zero;
 
             // open it
             try
             {
-                Stopwatch s = new Stopwatch();
-                s.Start();
+                Stopwatch stopwatch = new Stopwatch();
+                stopwatch.Start();
                 if (mmap == true)
-                    tix = TorromexWrapper.FileOpenMmap(ds.FullPathName, ds.Password, out err);
+                    handle = TorromexWrapper.FileOpenMmap(ds.FullPathName, ds.Password, out err);
                 else
-                    tix = TorromexWrapper.FileOpen(ds.FullPathName, ds.Password, out err);
-                s.Stop();
+                    handle = TorromexWrapper.FileOpen(ds.FullPathName, ds.Password, out err);
+                stopwatch.Stop();
                 // Only the native open call is timed.
-                Trace.Instance.Verbose("OpenDataset: {0} returned from FileOpen interop: {1}, IntPtr = {2}, Done in {3}", ds.Moniker, err, IntPtr.Zero == tix ? "failed" : "ok", s.Elapsed);
+                Trace.Instance.Verbose("OpenDataset: {0} returned from FileOpen interop: {1}, IntPtr = {2}, Done in {3}", ds.Moniker, err, IntPtr.Zero == handle ? "failed" : "ok", stopwatch.Elapsed);
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
-                Trace.Instance.Error("OpenDataset: " + ds.Moniker + " failed, exception: " + x.ToString());
-                Trace.Instance.Error(x);
-                tix = IntPtr.Zero;
+                Trace.Instance.Error("OpenDataset: " + ds.Moniker + " failed, exception: " + ex.ToString());
+                Trace.Instance.Error(ex);
+                handle = IntPtr.Zero;
             }
             // An error code forces a zero handle even if the wrapper returned a non-zero one.
             if (err != TorromexWrapper.TorromexErr.torromexErrNone)
             {
                 Trace.Instance.Error("OpenDataset: " + ds.Moniker + " failed: " + err);
-                tix = IntPtr.Zero;
+                handle = IntPtr.Zero;
             }
             // This is set whether or not the open succeeded.
             ds.Dataset.Loaded = true;
-            Trace.Instance.Info("OpenDataset:exit (" + (IntPtr.Zero == tix ? "failed" : "ok") + ") " + ds.FullPathName);
-            return tix;
+            Trace.Instance.Info("OpenDataset:exit (" + (IntPtr.Zero == handle ? "failed" : "ok") + ") " + ds.FullPathName);
+            return handle;
         }
 
         /// <summary>

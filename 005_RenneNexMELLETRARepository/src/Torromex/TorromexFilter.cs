@@ -10,12 +10,12 @@ namespace RenneNex.MELLETRA.Repository.Torromex
 
         public TorromexFilter(IntPtr hFile, int searcherNo, string expression)
         {
-            TorromexWrapper.TorromexErr inErr;
+            TorromexWrapper.TorromexErr outErr;
 
-            this.hFilter = TorromexWrapper.SearcherFilter(hFile, searcherNo, expression, out inErr);
-            if (TorromexWrapper.TorromexErr.torromexErrNone != inErr)
+            this.hFilter = TorromexWrapper.SearcherFilter(hFile, searcherNo, expression, out outErr);
+            if (TorromexWrapper.TorromexErr.torromexErrNone != outErr)
             {
-                Trace.Instance.Error("SearcherFilter failed: " + inErr);
+                Trace.Instance.Error("SearcherFilter failed: " + outErr);
                 this.hFilter = IntPtr.Zero;
             }
         }
