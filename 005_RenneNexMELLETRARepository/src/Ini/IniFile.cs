@@ -67,7 +67,6 @@ namespace RenneNex.MELLETRA.Repository.Ini
 				try
 				{
 					string[] DatasetNames;
-					string[] subkeynames;
 					string datasetFilename;
 			
 					DatasetNames = melletraRootKey.GetValueNames();
