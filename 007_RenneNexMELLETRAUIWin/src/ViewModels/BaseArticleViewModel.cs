@@ -87,8 +87,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                         {
                             // The leading GUID variable makes each script text unique, so a view
                             // that ignores repeated equal values still runs it again.
-                            String text = "var x = \"" + System.Guid.NewGuid().ToString() + "\"; window.external.GetSelectedText(" + ArticleConfig.GetSelectedTextElement.Javascript.Replace(";", "") + ")";
-                            EvalJavaScript = text;
+                            EvalJavaScript = "var x = \"" + System.Guid.NewGuid().ToString() + "\"; window.external.GetSelectedText(" + ArticleConfig.GetSelectedTextElement.Javascript.Replace(";", "") + ")";
                         }
                         break;
                     }
@@ -521,13 +520,13 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             // After execution we toggle the state that was just executed.
             if (IsChecked)
             {
-                PrevouisContextState = ArticleConfig.FoldContext.Javascript;
+                _previousContextState = ArticleConfig.FoldContext.Javascript;
             }
             else
             {
-                PrevouisContextState = ArticleConfig.UnFoldContext.Javascript;
+                _previousContextState = ArticleConfig.UnFoldContext.Javascript;
             }
-            ExecuteJavaScript(PrevouisContextState);
+            ExecuteJavaScript(_previousContextState);
         }
 
         public void ExecuteJavaScript(String jsName)
@@ -536,7 +535,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         }
 
 
-        private string PrevouisContextState;
+        private string _previousContextState;
 
         /// <summary>Tooltips for fontsize  buttons are language based</summary>
         public String IncreaseFontSizeTooltip
@@ -631,18 +630,17 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             if (e.Uri.Host == "kader")  
             {
 				e.Cancel = true;
-                string[] arr;
+                string[] ids;
                 // The query after '?' is a comma-separated list of image ids. One bitmap is loaded
                 // per id, kept in the same order, and all are sent in a single message.
                 String query = e.Uri.Query.Substring(1);
-                arr = query.Split(',');
+                ids = query.Split(',');
                 List<BitmapImage> images = new List<BitmapImage>();
 
-                foreach (String id in arr)
+                foreach (String id in ids)
                 {
 
                 BitmapImage bitmap = new BitmapImage();
-                bitmap = new BitmapImage();
                 bitmap.BeginInit();
                 bitmap.CreateOptions = BitmapCreateOptions.None;
                 bitmap.CacheOption = BitmapCacheOption.Default;
@@ -661,29 +659,29 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             if (e.Uri.Host == "goto")  
             {
                     e.Cancel = true;
-                String[] arr = new String[2];
-                    String  param = e.Uri.ToString();
-                    String[] param1 = param.Split('?');
+                String[] keyValue = new String[2];
+                    String  link = e.Uri.ToString();
+                    String[] linkParts = link.Split('?');
                     // A goto link without a query is cancelled and ignored.
-                    if (param1.Length < 2)
+                    if (linkParts.Length < 2)
                     {
                         e.Cancel = true;
                         return;
                     }
-                    String query = param1[1];
+                    String query = linkParts[1];
                     String[] queries = query.Split('&');
 
-                    foreach (String tmp in queries)
+                    foreach (String pair in queries)
                     {
-                        arr = tmp.Split('=');
+                        keyValue = pair.Split('=');
                         // A q entry whose article is not found returns at once, so later pairs in
                         // the same link are not processed.
-                        if (arr[0] == "q" && arr.Length > 1)
+                        if (keyValue[0] == "q" && keyValue.Length > 1)
                         {
-                            string requestedArticle = MELLETRAMain.Instance.SearchArticle(ArticleConfig.Moniker, arr[1]);
+                            string requestedArticle = MELLETRAMain.Instance.SearchArticle(ArticleConfig.Moniker, keyValue[1]);
                             if (!String.IsNullOrEmpty(requestedArticle))
                             {
-                                string requestedHeadword = arr[1].Substring(arr[1].LastIndexOf('_') + 4);
+                                string requestedHeadword = keyValue[1].Substring(keyValue[1].LastIndexOf('_') + 4);
                                 ArticlePopupData apData = new ArticlePopupData { Article = requestedArticle, Headword = requestedHeadword, ArticleConfig = ArticleConfig };
                                 NotificationMessage<ArticlePopupData> nm = new NotificationMessage<ArticlePopupData>(apData, "ShowArticlePopup");
                                 Messenger.Default.Send(nm);
@@ -694,11 +692,11 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                                 return;
                     }
                         }
-                        if (arr[0] == "betid" && arr.Length > 1)
+                        if (keyValue[0] == "betid" && keyValue.Length > 1)
                         {
                         	// This message is addressed only to recipients of type
                         	// ArticlePopupViewModel.
-                        	Messenger.Default.Send<string, ArticlePopupViewModel>(arr[1]);
+                        	Messenger.Default.Send<string, ArticlePopupViewModel>(keyValue[1]);
                         }
                     }
                     return;
@@ -709,21 +707,21 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 e.Cancel = true;
                 String URLName = null;
                 String lang = null;
-                string[] arr = new String[2];
+                string[] keyValue = new String[2];
 
                 String query = e.Uri.Query.Substring(1);
                 String[] queries = query.Split('&');
 
-                foreach (String tmp in queries)
+                foreach (String pair in queries)
                 {
-                    arr = tmp.Split('=');
-                    if (arr[0] == "lang" && arr.Length > 1)
+                    keyValue = pair.Split('=');
+                    if (keyValue[0] == "lang" && keyValue.Length > 1)
                     {
-                        lang = arr[1];
+                        lang = keyValue[1];
                     }
-                    else if (arr[0] == "url" && arr.Length > 1)
+                    else if (keyValue[0] == "url" && keyValue.Length > 1)
                     {
-                    URLName = arr[1];
+                    URLName = keyValue[1];
               }
                 }
 
@@ -782,19 +780,19 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             else
             {
                 e.Cancel = true;
-                string[] arr = new string[3];
+                string[] parts = new string[3];
 
                 String args = e.Uri.ToString();
                 // Example: "javascript:show('id1')" splits into "javascript", "show", "'id1'" and
                 // "". The third part with its quotes removed is the element id.
-                arr = args.Split(':', '(', ')', ',');
+                parts = args.Split(':', '(', ')', ',');
                 
                 WebBrowser wb = new WebBrowser();
                 wb.DocumentText = this.Article;
                 // A hidden WinForms browser parses the current article. Messages are pumped on
                 // this thread until loading completes, so the caller blocks until then.
                 do { Application.DoEvents(); } while (wb.ReadyState != WebBrowserReadyState.Complete);
-                HtmlElement element = wb.Document.GetElementById(arr[2].Replace("'", ""));
+                HtmlElement element = wb.Document.GetElementById(parts[2].Replace("'", ""));
 
                 // Style-info to force that popup text is always in the midle.
                 String cssPopupText = "<style type=text/css>html, body{ height:95% }</style>";
