@@ -172,7 +172,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 {
                     // Set only on the first selection; the setter expands every searcher that has
                     // items.
-                    this.InitializeChildren = this.InitializeChildren = true;
+                    this.InitializeChildren = true;
                 }
             }
         }
@@ -253,11 +253,11 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         void svm_ArticleSelected(object sender, EventArgs e)
         {
-            var isvm = sender as SearcherViewModel;
+            var selected = sender as SearcherViewModel;
             foreach (var svm in BaseSearchers)
             {
                 // Exactly one searcher keeps article focus: the one that raised the event.
-                svm.HasArticleFocus = svm == isvm;
+                svm.HasArticleFocus = svm == selected;
 
             }
         }
@@ -294,7 +294,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 if (_isInitializing != value)
                 {
                     _isInitializing = value;
-                    RaisePropertyChanged("IsInitializing"); ;
+                    RaisePropertyChanged("IsInitializing");
                 }
             }
         }
