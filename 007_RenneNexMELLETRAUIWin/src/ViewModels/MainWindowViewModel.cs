@@ -234,16 +234,16 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     {
                         // The cast throws InvalidCastException for any entry not derived from
                         // BaseDictionaryElement.
-                        var type = (BaseDictionaryElement)dictionary;
+                        var element = (BaseDictionaryElement)dictionary;
 
-                        if (type is DictionaryElement)
+                        if (element is DictionaryElement)
                         {
-                            tvm = new DictionaryViewModel(type as DictionaryElement) {Closable = true};
+                            tvm = new DictionaryViewModel(element as DictionaryElement) {Closable = true};
                         }
 
-                        if (type is PrivateDictionaryElement)
+                        if (element is PrivateDictionaryElement)
                         {
-                           tvm = new PrivateDictionaryViewModel(type as PrivateDictionaryElement){Closable = true};
+                           tvm = new PrivateDictionaryViewModel(element as PrivateDictionaryElement){Closable = true};
                         }
 
                         if (tvm.Visible)
@@ -594,8 +594,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 // article element of the selected tab has non-empty Javascript.
                 if (this._selectedTab != -1 && this.TabItems[this._selectedTab].Article != null && this.TabItems[this._selectedTab].Article.Count > 0)
                 {  
-                    var a = this.TabItems[this._selectedTab].Article[0];
-                    if (a != null && !string.IsNullOrEmpty(a.GetSelectedTextElement.Javascript))
+                    var article = this.TabItems[this._selectedTab].Article[0];
+                    if (article != null && !string.IsNullOrEmpty(article.GetSelectedTextElement.Javascript))
                     {
                         return true;
                     }
@@ -646,12 +646,12 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 if (this._selectedTab != -1)
                 {
-                    var a = this.TabItems[this._selectedTab].Article;
+                    var articles = this.TabItems[this._selectedTab].Article;
 
-                    if (a != null && a.Count > 0)
+                    if (articles != null && articles.Count > 0)
                     {                        
-                        if (a[0] != null && !string.IsNullOrEmpty(a[0].Link.Extra.Base) && 
-                                    !string.IsNullOrEmpty(a[0].Link.Extra.Entry))
+                        if (articles[0] != null && !string.IsNullOrEmpty(articles[0].Link.Extra.Base) && 
+                                    !string.IsNullOrEmpty(articles[0].Link.Extra.Entry))
                         {
                             return true;
                         }
@@ -669,28 +669,28 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 // No count check is made here, so this relies on Article being non-empty, as
                 // HasExtraData checked when the command was enabled.
-                var a = this.TabItems[this._selectedTab].Article[0];
-                if (a != null && !string.IsNullOrEmpty(a.Link.Extra.Base) && !string.IsNullOrEmpty(a.Link.Extra.Entry))
+                var article = this.TabItems[this._selectedTab].Article[0];
+                if (article != null && !string.IsNullOrEmpty(article.Link.Extra.Base) && !string.IsNullOrEmpty(article.Link.Extra.Entry))
                 {
                     // The path is resolved against the current directory first, then against the
                     // article's BaseDirectory. Base "extra" with Entry "a.htm" gives "<current
                     // directory>\extra\a.htm".
-                    var f = System.IO.Path.Combine(Environment.CurrentDirectory, a.Link.Extra.Base, a.Link.Extra.Entry);
-                    if (!System.IO.File.Exists(f) && a.BaseDirectory != null)
+                    var file = System.IO.Path.Combine(Environment.CurrentDirectory, article.Link.Extra.Base, article.Link.Extra.Entry);
+                    if (!System.IO.File.Exists(file) && article.BaseDirectory != null)
                     {
-                        f = System.IO.Path.Combine(a.BaseDirectory, a.Link.Extra.Base, a.Link.Extra.Entry);
+                        file = System.IO.Path.Combine(article.BaseDirectory, article.Link.Extra.Base, article.Link.Extra.Entry);
                     }
 
-                    if (!string.IsNullOrEmpty(f))
+                    if (!string.IsNullOrEmpty(file))
                     {
                         // Display the webpage externally for extension like *.htm*                        
-                        if (Properties.Settings.Default.ExternalExtensions.IndexOf(Path.GetExtension(f).ToLower()) >= 0)
+                        if (Properties.Settings.Default.ExternalExtensions.IndexOf(Path.GetExtension(file).ToLower()) >= 0)
                         {
-                            this.OpenExternalLink(f);    
+                            this.OpenExternalLink(file);    
                         }
                         else
                         {
-                            var m = new NotificationMessage<string>(this, f, "ShowHelpBox");
+                            var m = new NotificationMessage<string>(this, file, "ShowHelpBox");
                             Messenger.Default.Send(m);    
                         }
                     }
@@ -728,8 +728,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 case "ShowArticlePopup":
                     // The popup keeps the configuration of the article whose link was clicked.
-                    var apd = mess.Content;
-                    ArticlePopupViewModel.Instance.SetArticleData(apd);
+                    ArticlePopupViewModel.Instance.SetArticleData(mess.Content);
                     this.LightBoxViewModel = ArticlePopupViewModel.Instance;
                     LightBoxVisible = true;
                     break;
@@ -741,8 +740,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             switch (mess.Notification)
             {
                 case "ShowElementPopup":
-                    var epd = mess.Content;                    
-                    ElementPopupViewModel.Instance.SetArticleData(epd);                    
+                    ElementPopupViewModel.Instance.SetArticleData(mess.Content);                    
                     this.LightBoxViewModel = ElementPopupViewModel.Instance;
                     LightBoxVisible = true;
                     break;
@@ -852,10 +850,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     // Make sure its a DictionaryViewModel
                     if (this._selectedTab != -1 && this.TabItems[this._selectedTab].Article != null && this.TabItems[this._selectedTab].Article.Count > 0)
                     {
-                        ArticleElement a = this.TabItems[this._selectedTab].Article[0];
                         // The generic target restricts delivery to recipients of type
                         // ArticleViewModel.
-                        Messenger.Default.Send<ArticleElement, ArticleViewModel>(a);
+                        Messenger.Default.Send<ArticleElement, ArticleViewModel>(this.TabItems[this._selectedTab].Article[0]);
                     }
                     break;
                 case "RestartApplication":
@@ -928,7 +925,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             get
             {
-                return (double)-1;                
+                return -1;                
             }
             set
             {
