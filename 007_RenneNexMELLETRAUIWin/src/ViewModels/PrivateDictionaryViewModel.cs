@@ -30,7 +30,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
       private const string cPrivateLexiconExportMessageSucceeded = "message_privatelexiconexport_succeeded";
       private const string cPrivateLexiconExportMessageFailed = "message_privatelexiconexport_failed";
 
-      private const string cPrivatelexiconImportExportFileTitle = "title_importexportfile";
+      private const string cPrivateLexiconImportExportFileTitle = "title_importexportfile";
       private const string cPrivateLexiconImportExportExtensionsLabel = "label_importexportextensions";
       private PriveWoord _selectedKeyWord;
       private Visibility _editorVisibility = Visibility.Collapsed;
@@ -110,7 +110,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
       /// </summary>
       public ICommand DeleteKeywordCommand
       {
-         get { return this._deleteKeywordCommand ?? (this._deleteKeywordCommand = new RelayCommand(this.deleteKeyword, () => this.WordSelected)); }
+         get { return this._deleteKeywordCommand ?? (this._deleteKeywordCommand = new RelayCommand(this.DeleteKeyword, () => this.WordSelected)); }
       }
 
       private bool WordSelected
@@ -123,7 +123,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
          }
       }
 
-      private void deleteKeyword()
+      private void DeleteKeyword()
       {
          Trace.Instance.Verbose("PrivateDictionaryViewModel: Delete Keyword");
          // Deletion is by position in the first searcher's list, so the index must still match the
@@ -294,7 +294,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
           
           Forms.SaveFileDialog dlgSave = new Forms.SaveFileDialog();
           dlgSave.CheckPathExists = true;
-          dlgSave.Title = ResourceUtil.GetStringFromResource(cPrivatelexiconImportExportFileTitle);
+          dlgSave.Title = ResourceUtil.GetStringFromResource(cPrivateLexiconImportExportFileTitle);
           dlgSave.Filter = ResourceUtil.GetStringFromResource(cPrivateLexiconImportExportExtensionsLabel);
 
           // Cancelling the dialog returns before any lightbox or result message is sent.
@@ -309,9 +309,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
               // Single throws unless exactly one private dictionary is configured; that case lands
               // in the catch and is reported as a failed export.
               var dict = UserSetting.Instance.Dictionaries.Single(d => d is PrivateDictionaryElement) as PrivateDictionaryElement;
-              var searcher = dict.Searcher;
 
-              searcher.ExportLexicon(dlgSave.FileName);
+              dict.Searcher.ExportLexicon(dlgSave.FileName);
 
               Trace.Instance.Verbose("PrivateDictionaryViewModel: ExportPrivateLexicon succeeded");
               success = true;
@@ -351,7 +350,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                                                      CheckPathExists = true,
                                                      Multiselect = false,
                                                      Title = ResourceUtil.GetStringFromResource(
-                                                             cPrivatelexiconImportExportFileTitle),
+                                                             cPrivateLexiconImportExportFileTitle),
                                                      Filter = ResourceUtil.GetStringFromResource(
                                                              cPrivateLexiconImportExportExtensionsLabel)
                                                  };

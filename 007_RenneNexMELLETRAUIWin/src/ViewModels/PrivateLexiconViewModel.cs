@@ -51,10 +51,10 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         /// Remembers the index so Save in edit mode deletes the entry at that position before
         /// adding the edited word back.
         /// </summary>
-        private void ChangePrivewoord(int w)
+        private void ChangePrivewoord(int index)
         {
-            _index = w;
-            Privewoord = _privateLexicon.GetKeywordByIndex(w);
+            _index = index;
+            Privewoord = _privateLexicon.GetKeywordByIndex(index);
         }
 
         public bool HasWords
@@ -72,14 +72,14 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 if (_deleteBlockCommand == null)
                 {
-                    _deleteBlockCommand = new RelayCommand(() => DeleteNewBlock(), () => CanDeleteBlock);
+                    _deleteBlockCommand = new RelayCommand(() => DeleteCurrentBlock(), () => CanDeleteBlock);
                 }
 
                 return _deleteBlockCommand;
             }
         }
 
-        private void DeleteNewBlock()
+        private void DeleteCurrentBlock()
         {
             Trace.Instance.Verbose("PrivateDictionaryViewModel: Delete block");
             DeleteBlock();
@@ -93,7 +93,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 if (_previousBlockCommand == null)
                 {
-                    _previousBlockCommand = new RelayCommand(() => PreviousNewBlock(), () => HasPreviousBlock);
+                    _previousBlockCommand = new RelayCommand(() => ShowPreviousBlock(), () => HasPreviousBlock);
                 }
 
                 return _previousBlockCommand;
@@ -101,7 +101,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         }
 
-        private void PreviousNewBlock()
+        private void ShowPreviousBlock()
         {
             Trace.Instance.Verbose("PrivateDictionaryViewModel: Previous block");
             PreviousBlock();
@@ -114,7 +114,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 if (_nextBlockCommand == null)
                 {
-                    _nextBlockCommand = new RelayCommand(() => NextNewBlock(), () => HasNextBlock);
+                    _nextBlockCommand = new RelayCommand(() => ShowNextBlock(), () => HasNextBlock);
                 }
 
                 return _nextBlockCommand;
@@ -122,7 +122,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         }
 
-        private void NextNewBlock()
+        private void ShowNextBlock()
         {
             Trace.Instance.Verbose("PrivateDictionaryViewModel: Next block");
             NextBlock();
@@ -345,8 +345,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                         // Resource keys are "label_" plus the lower-cased enum name; FindResource
                         // throws when a key is missing.
                         string key = "label_" + item.ToString().ToLower();
-                        string find = App.Current.FindResource(key) as string;
-                        _woordsoorten.Add(new WoordSoortData() { Value = item, DisplayName = find });
+                        string displayName = App.Current.FindResource(key) as string;
+                        _woordsoorten.Add(new WoordSoortData() { Value = item, DisplayName = displayName });
                     }
                 }
                 return _woordsoorten;
