@@ -51,8 +51,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             _keyboardDelayTimer.AutoReset = false;
             AboutCommand = new RelayCommand<RoutedEventArgs>((e) =>
             {
-                var ae = new NotificationMessageAction(this, "ShowAboutBox", AboutBox_Callback);
-                Messenger.Default.Send<NotificationMessageAction>(ae);
+                var aboutMessage = new NotificationMessageAction(this, "ShowAboutBox", AboutBox_Callback);
+                Messenger.Default.Send<NotificationMessageAction>(aboutMessage);
                 e.Handled = true;
             });
             NextHistoryCommand = new RelayCommand(() => NextHistoryItem(), () => HasNextHistory);
@@ -85,7 +85,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     SearchHistory.Clear();
                     // Position 0 together with the empty list makes HasNextHistory and
                     // HasPreviousHistory both false.
-                    _historyPostition = 0;
+                    _historyPosition = 0;
                     break;
             }
         }
@@ -243,16 +243,16 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         /// One-based: position n points at SearchHistory[n - 1], and 0 means no entry. With 3
         /// entries, positions 1 to 3 are valid.
         /// </summary>
-        private int _historyPostition;
+        private int _historyPosition;
         public int HistoryPosition
         {
             get
             {
-                return _historyPostition;
+                return _historyPosition;
             }
             set
             {
-                _historyPostition = value;
+                _historyPosition = value;
             }
         }
 
@@ -268,7 +268,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             get
             {
-                return HasHistory && _historyPostition > 1;
+                return HasHistory && _historyPosition > 1;
             }
         }
 
@@ -278,7 +278,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             {
                 // Reads the backing field; this is safe because HasHistory has already forced the
                 // lazy getter to create the list.
-                return HasHistory && _historyPostition < _searchHistory.Count;
+                return HasHistory && _historyPosition < _searchHistory.Count;
             }
         }
 
@@ -295,7 +295,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 // The flag stops SearchCriteria from re-adding the recalled term, which would move
                 // it to the end and reset the position.
                 ChangeByHistory = true;
-                AutoSuggest = _searchHistory[_historyPostition - 1];
+                AutoSuggest = _searchHistory[_historyPosition - 1];
                 SearchCriteria = this.AutoSuggest;
                 ChangeByHistory = false;
             }
@@ -311,7 +311,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             if (HasHistory)
             {
                 ChangeByHistory = true;
-                AutoSuggest = _searchHistory[_historyPostition - 1];
+                AutoSuggest = _searchHistory[_historyPosition - 1];
                 SearchCriteria = this.AutoSuggest;
                 ChangeByHistory = false;
             }
@@ -332,7 +332,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 this.SearchHistory.Remove(s);
             }
             this.SearchHistory.Add(s);
-            _historyPostition = SearchHistory.Count;
+            _historyPosition = SearchHistory.Count;
         }
 
         RelayCommand _searchCommand;

@@ -107,13 +107,12 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             if (_searcher is SearchSmartMatch)
             {
                 string text = _searcher.Result[_selectedIndex].Data.Value;
-                var messageText = new NotificationMessage<string>(text, "SetSearchCriteria");
-                Messenger.Default.Send(messageText);
+                var message = new NotificationMessage<string>(text, "SetSearchCriteria");
+                Messenger.Default.Send(message);
                 return;
             }
 
-            string artikel = "";
-            artikel = _searcher.GetArtikelHtmlByIndex(_selectedIndex);
+            string artikel = _searcher.GetArtikelHtmlByIndex(_selectedIndex);
 
             if (_searcher is PrivateLexiconSearcherElement)
             {
@@ -144,10 +143,10 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         /// The article view model gets the HTML together with its start-up script, and
         /// ArticleSelected is raised only after that send.
         /// </summary>
-        public void SetSelectedArticle(string s)
+        public void SetSelectedArticle(string articleHtml)
         {
             JokerInArticle jokerInArticle = default(JokerInArticle);
-            jokerInArticle.ArticleHtml = s;
+            jokerInArticle.ArticleHtml = articleHtml;
             jokerInArticle.InitializationJavascript = CreateArticleInitializationJavascript();
             Messenger.Default.Send<JokerInArticle, ArticleViewModel>(jokerInArticle);
 
@@ -267,9 +266,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             get
             {
-                string tr = _searcher.TooltipLocale;   
+                string tooltip = _searcher.TooltipLocale;   
                 // An empty tooltip text becomes null so that no empty tooltip appears.
-                return (String.IsNullOrEmpty(tr)) ? null : tr;
+                return (String.IsNullOrEmpty(tooltip)) ? null : tooltip;
             }
         }
 
