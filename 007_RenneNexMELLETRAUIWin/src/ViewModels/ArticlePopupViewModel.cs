@@ -88,8 +88,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             // hidden.
             var message = new NotificationMessage<string>(HeadWord, "SetSearchCriteria");
             Messenger.Default.Send(message);
-            var message2 = new NotificationMessage(this, "HideLightBox");
-            Messenger.Default.Send(message2);
+            var hideMessage = new NotificationMessage(this, "HideLightBox");
+            Messenger.Default.Send(hideMessage);
         }
     }
 }

@@ -20,8 +20,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
                 (e) =>
                       {
-                          var x = new NotificationMessage(this, "Research");
-                          Messenger.Default.Send(x); 
+                          var message = new NotificationMessage(this, "Research");
+                          Messenger.Default.Send(message); 
                           RaisePropertyChanged("IsFiltered");
                       }
                     );

@@ -22,10 +22,10 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 // with no text are ignored.
                 if (e.Data.GetDataPresent("Text", true))
                 {
-                    string BookPath = e.Data.GetData("Text", true).ToString();
+                    string droppedText = e.Data.GetData("Text", true).ToString();
                     // The dropped text is sent as the content of a "SetSearchCriteria"
                     // notification to whoever listens for string notifications.
-                    GalaSoft.MvvmLight.Messaging.NotificationMessage<string> nm = new GalaSoft.MvvmLight.Messaging.NotificationMessage<string>(BookPath, "SetSearchCriteria");
+                    GalaSoft.MvvmLight.Messaging.NotificationMessage<string> nm = new GalaSoft.MvvmLight.Messaging.NotificationMessage<string>(droppedText, "SetSearchCriteria");
                     GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<GalaSoft.MvvmLight.Messaging.NotificationMessage<string>>(nm);
                 }
             });

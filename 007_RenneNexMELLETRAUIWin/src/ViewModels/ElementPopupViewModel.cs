@@ -77,8 +77,8 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         private void CloseAndSearch()
         {
             Trace.Instance.Verbose("ElementPopupViewModel: CloseAndSearch");
-            var messageText = new NotificationMessage(this, "HideLightBox");
-            Messenger.Default.Send(messageText);
+            var message = new NotificationMessage(this, "HideLightBox");
+            Messenger.Default.Send(message);
         }
     }
 }

@@ -101,16 +101,14 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         private void OkCommandHandle()
         {
-            var r = MessageBoxResult.OK;
             // The answer goes back only through the message's callback; this view model keeps no
             // result of its own.
-            _mes.ProcessCallback(r);
+            _mes.ProcessCallback(MessageBoxResult.OK);
         }
 
         private void CancelCommandHandle()
         {
-            var r = MessageBoxResult.Cancel;
-            _mes.ProcessCallback(r);
+            _mes.ProcessCallback(MessageBoxResult.Cancel);
         }
 
         #endregion
