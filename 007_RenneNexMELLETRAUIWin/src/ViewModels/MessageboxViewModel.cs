@@ -19,7 +19,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
     {
         #region Private Fields
 
-        private DialogMessage _mes;
+        private DialogMessage _message;
         private RelayCommand _okCommand;
         private RelayCommand _cancelCommand;
 
@@ -35,7 +35,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             Trace.Instance.Verbose("MessageboxViewModel: construct.");
             // The message is kept as given and every property reads it, so it must not be null.
-            _mes = message;
+            _message = message;
         }
 
         #endregion
@@ -49,7 +49,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             // Both OK and OKCancel show the OK button, so any other button set such as YesNo shows
             // neither button.
-            get { return _mes.Button == MessageBoxButton.OK || _mes.Button == MessageBoxButton.OKCancel; }
+            get { return _message.Button == MessageBoxButton.OK || _message.Button == MessageBoxButton.OKCancel; }
         }
 
         ///<summary>
@@ -58,7 +58,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         public bool CancelVisible
         {
             // Cancel appears only when both buttons are offered; a lone OK dialog has no Cancel.
-            get { return _mes.Button == MessageBoxButton.OKCancel; }
+            get { return _message.Button == MessageBoxButton.OKCancel; }
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         /// </summary>
         public string Message
         {
-            get { return _mes.Content; }
+            get { return _message.Content; }
         }
 
         ///<summary>
@@ -74,7 +74,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         ///</summary>
         public string Caption
         {
-            get { return _mes.Caption; }
+            get { return _message.Caption; }
         }
 
         ///<summary>
@@ -103,12 +103,12 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         {
             // The answer goes back only through the message's callback; this view model keeps no
             // result of its own.
-            _mes.ProcessCallback(MessageBoxResult.OK);
+            _message.ProcessCallback(MessageBoxResult.OK);
         }
 
         private void CancelCommandHandle()
         {
-            _mes.ProcessCallback(MessageBoxResult.Cancel);
+            _message.ProcessCallback(MessageBoxResult.Cancel);
         }
 
         #endregion

@@ -121,17 +121,17 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 artikel = artikel.Replace("{*label_example*}", Application.Current.FindResource("label_example").ToString());
 
                 // Only the first placeholder is resolved, and only when it starts after position
-                // 0; otherwise the HTML stays as it is. Example: "ab{@*key*@}" gives pos1 2, len
+                // 0; otherwise the HTML stays as it is. Example: "ab{@*key*@}" gives start 2, len
                 // 6, tags "{@*key*@}" and cultureItem "key".
-                int pos1 = artikel.IndexOf("{@*");
+                int start = artikel.IndexOf("{@*");
                 int len = artikel.IndexOf("*@}") - artikel.IndexOf("{@*");
                 string tags = "";
                 string cultureItem = "";
 
-                if ((pos1 > 0) && (len > 0))
+                if ((start > 0) && (len > 0))
                 {
-                    tags = artikel.Substring(pos1, len + 3);
-                    cultureItem = artikel.Substring(pos1 + 3, len - 3);
+                    tags = artikel.Substring(start, len + 3);
+                    cultureItem = artikel.Substring(start + 3, len - 3);
                     artikel = artikel.Replace(tags,Application.Current.FindResource(cultureItem).ToString());
                 }
             }
