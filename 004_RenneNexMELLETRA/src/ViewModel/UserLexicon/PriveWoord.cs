@@ -92,10 +92,10 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
             for (int i = 0; i < pw2.NoBloks; i++)
             {
                 b = new Blok();
-                Blok bTo = pw2.BlokAt(i);
-                b.Vertaling = bTo.Vertaling;
-                b.VertalingVoorbeeld = bTo.VertalingVoorbeeld;
-                b.Voorbeeld = bTo.Voorbeeld;
+                Blok bFrom = pw2.BlokAt(i);
+                b.Vertaling = bFrom.Vertaling;
+                b.VertalingVoorbeeld = bFrom.VertalingVoorbeeld;
+                b.Voorbeeld = bFrom.Voorbeeld;
                 pw1.AddBlok(b);
             }
         }
@@ -107,10 +107,9 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
         /// </summary>
         public int CompareTo(object obj)
         {
-            PriveWoord thisPriveWoord = this;
             PriveWoord other = (PriveWoord)obj;
 
-            return TorromexCompare.CompareSensitive(thisPriveWoord.Trefwoord, other.Trefwoord, true);
+            return TorromexCompare.CompareSensitive(Trefwoord, other.Trefwoord, true);
         }
 
         #endregion

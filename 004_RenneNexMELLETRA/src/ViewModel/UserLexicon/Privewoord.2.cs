@@ -131,10 +131,10 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
             for (int i = 0; i < pw2.NoBloks; i++)
             {
                 Blok b = new Blok();
-                Blok b1 = pw2.BlokAt(i);
-                b.Vertaling = b1.Vertaling;
-                b.VertalingVoorbeeld = b1.VertalingVoorbeeld;
-                b.Voorbeeld = b1.Voorbeeld;
+                Blok bFrom = pw2.BlokAt(i);
+                b.Vertaling = bFrom.Vertaling;
+                b.VertalingVoorbeeld = bFrom.VertalingVoorbeeld;
+                b.Voorbeeld = bFrom.Voorbeeld;
                 pw1.AddBlok(b);
             }
         }
@@ -163,9 +163,8 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon
         /// </summary>
         public int CompareTo(object obj)
         {
-            Privewoord me = this;
-            Privewoord obj1 = (Privewoord)obj;
-            return TorromexCompare.CompareSensitive(me.Trefwoord, obj1.Trefwoord, true);
+            Privewoord other = (Privewoord)obj;
+            return TorromexCompare.CompareSensitive(this.Trefwoord, other.Trefwoord, true);
         }
     }
 }
