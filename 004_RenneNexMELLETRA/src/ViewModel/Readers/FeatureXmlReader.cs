@@ -102,11 +102,11 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                         if (node.Attributes.GetNamedItem("resource") != null)
                         {
                             // BaseURI is a file URI; its local path gives the feature file's folder.
-                            string BaseDirectory = Path.GetDirectoryName(new Uri(node.BaseURI).LocalPath);
+                            string baseDirectory = Path.GetDirectoryName(new Uri(node.BaseURI).LocalPath);
                             const string resourceExtension = ".lex";
                             // Example: resource "words" next to the feature file resolves to
                             // "<that directory>\words.lex".
-                            string fullName = BaseDirectory + "\\" + GetAttribute(node.Attributes, "resource") + resourceExtension;
+                            string fullName = baseDirectory + "\\" + GetAttribute(node.Attributes, "resource") + resourceExtension;
                             SearchSmartMatch sElement = new SearchSmartMatch(fullName);
 
                             sElement.Text = text;
@@ -121,14 +121,14 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                                 sElement.Order = XmlConvert.ToInt32(GetAttribute(node.Attributes, "order"));
                             }
 
-                            foreach (XmlNode ChildNodeS in node.ChildNodes)
+                            foreach (XmlNode childNode in node.ChildNodes)
                             {
-                                if (ChildNodeS.Name == "translation")
+                                if (childNode.Name == "translation")
                                 {
                                     TranslationElement trElement = new TranslationElement(
-                                        GetAttribute(ChildNodeS.Attributes, "lang"),
-                                        GetAttribute(ChildNodeS.Attributes, "text"),
-                                        GetAttribute(ChildNodeS.Attributes, "tooltip"));
+                                        GetAttribute(childNode.Attributes, "lang"),
+                                        GetAttribute(childNode.Attributes, "text"),
+                                        GetAttribute(childNode.Attributes, "tooltip"));
 
                                     sElement.Translation.Add(trElement);
                                 }
@@ -149,8 +149,8 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
         /// <summary>
         /// Read the icons.
         /// </summary>
-        /// <param name="node">The current node.</param>
-        /// <param name="dsCurrentDic">The current dictionary.</param>
+        /// <param name="xmlnode">The current node.</param>
+        /// <param name="dsNewDic">The current dictionary.</param>
         private void ReadIcon(XmlNode xmlnode, DictionaryElement dsNewDic)
         {
             Trace.Instance.Verbose("FeatureXmlReader ReadIcon");
@@ -234,20 +234,20 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
 
                         // Besides translations, an articleInitializationJavascript child is read;
                         // if there are several, the last one replaces the earlier ones.
-                        foreach (XmlNode xnSearcherTranslation in xnSearcher.ChildNodes)
+                        foreach (XmlNode xnSearcherChild in xnSearcher.ChildNodes)
                         {
-                            if (xnSearcherTranslation.Name == "translation")
+                            if (xnSearcherChild.Name == "translation")
                             {
                                 TranslationElement trElement = new TranslationElement(
-                                    GetAttribute(xnSearcherTranslation.Attributes, "lang"),
-                                    GetAttribute(xnSearcherTranslation.Attributes, "text"),
-                                    GetAttribute(xnSearcherTranslation.Attributes, "tooltip"));
+                                    GetAttribute(xnSearcherChild.Attributes, "lang"),
+                                    GetAttribute(xnSearcherChild.Attributes, "text"),
+                                    GetAttribute(xnSearcherChild.Attributes, "tooltip"));
 
                                 element.Translation.Add(trElement);
                             }
-                            else if (xnSearcherTranslation.Name == "articleInitializationJavascript")
+                            else if (xnSearcherChild.Name == "articleInitializationJavascript")
                             {
-                                ReadArticleInitialization(xnSearcherTranslation, element);
+                                ReadArticleInitialization(xnSearcherChild, element);
                             }
                         }
 
@@ -259,9 +259,9 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                         {
                             // Same folder as in ReloadSmartMatch; the two must stay in step, because
                             // the reload builds the final entry.
-                            string BaseDirectory = Path.GetDirectoryName(new Uri(xnSearcher.BaseURI).LocalPath);
+                            string baseDirectory = Path.GetDirectoryName(new Uri(xnSearcher.BaseURI).LocalPath);
                             const string resourceExtension = ".lex";
-                            string fullName = BaseDirectory + "\\" + GetAttribute(xnSearcher.Attributes, "resource") + resourceExtension;
+                            string fullName = baseDirectory + "\\" + GetAttribute(xnSearcher.Attributes, "resource") + resourceExtension;
                             SearchSmartMatch sElement = new SearchSmartMatch(fullName);
                            
                             sElement.Text = GetAttribute(xnSearcher.Attributes, "text");
@@ -273,15 +273,15 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                                 sElement.Order = XmlConvert.ToInt32(GetAttribute(xnSearcher.Attributes, "order"));
                             }
 
-                            foreach (XmlNode xnsearchersmatchTranslation in xnSearcher.ChildNodes)
+                            foreach (XmlNode xnSmartMatchTranslation in xnSearcher.ChildNodes)
                             {
-                                if (xnsearchersmatchTranslation.Name == "translation")
+                                if (xnSmartMatchTranslation.Name == "translation")
                                 {
                                     TranslationElement trElement = new TranslationElement(
 
-                                        GetAttribute(xnsearchersmatchTranslation.Attributes, "lang"),
-                                        GetAttribute(xnsearchersmatchTranslation.Attributes, "text"),
-                                        GetAttribute(xnsearchersmatchTranslation.Attributes, "tooltip"));
+                                        GetAttribute(xnSmartMatchTranslation.Attributes, "lang"),
+                                        GetAttribute(xnSmartMatchTranslation.Attributes, "text"),
+                                        GetAttribute(xnSmartMatchTranslation.Attributes, "tooltip"));
 
                                     sElement.Translation.Add(trElement);
                                 }
@@ -305,7 +305,7 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
         /// <summary>
         /// Read the article initialization for the searchers.
         /// </summary>
-        /// <param name="node">The current node.</param>
+        /// <param name="xmlnode">The current node.</param>
         /// <param name="searcher">The searcher.</param>
         private void ReadArticleInitialization(XmlNode xmlnode, SearcherElement searcher)
         {
@@ -402,12 +402,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
 		        // SelectNodes("translation") matches only direct children of the view node.
 		        foreach (XmlNode xnTranslation in node.SelectNodes("translation"))
                 {
-                    TranslationElement trEelement = new TranslationElement(
+                    TranslationElement trElement = new TranslationElement(
                         GetAttribute(xnTranslation.Attributes, "lang"),
                         GetAttribute(xnTranslation.Attributes, "text"), 
                         GetAttribute(xnTranslation.Attributes, "tooltip"));
 
-                    aeDicArticle.Translation.Add(trEelement);
+                    aeDicArticle.Translation.Add(trElement);
                 }
 
                 foreach (XmlNode articleLinkItem in node.SelectNodes("link/*"))
@@ -451,12 +451,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     // and selected-text loops below do the same with their own nodes.
                     foreach (XmlNode xnTranslation in fontSizeNode.SelectNodes("translation"))
                     {
-                        TranslationElement trEelement = new TranslationElement(
+                        TranslationElement trElement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
                             GetAttribute(xnTranslation.Attributes, "text"),
                             GetAttribute(xnTranslation.Attributes, "tooltip"));
 
-                        fontSizeElement.Translation.Add(trEelement);
+                        fontSizeElement.Translation.Add(trElement);
                     }
 
                     aeDicArticle.Fontsize = fontSizeElement;
@@ -481,12 +481,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     
                     foreach (XmlNode xnTranslation in foldContextNode.SelectNodes("translation"))
                     {
-                        TranslationElement trEelement = new TranslationElement(
+                        TranslationElement trElement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
                             GetAttribute(xnTranslation.Attributes, "text"),
                             GetAttribute(xnTranslation.Attributes, "tooltip"));
 
-                        foldContextElement.Translation.Add(trEelement);
+                        foldContextElement.Translation.Add(trElement);
                     }
 
                     // With several foldContext nodes, the last one wins.
@@ -502,12 +502,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
                     
                     foreach (XmlNode xnTranslation in unfoldContextNode.SelectNodes("translation"))
                     {
-                        TranslationElement trEelement = new TranslationElement(
+                        TranslationElement trElement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
                             GetAttribute(xnTranslation.Attributes, "text"),
                             GetAttribute(xnTranslation.Attributes, "tooltip"));
 
-                        foldContextElement.Translation.Add(trEelement);
+                        foldContextElement.Translation.Add(trElement);
                     }
 
                     aeDicArticle.UnFoldContext = foldContextElement;
@@ -524,12 +524,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
 
                     foreach (XmlNode xnTranslation in getSelectedTextNode.SelectNodes("translation"))
                     {
-                        TranslationElement trEelement = new TranslationElement(
+                        TranslationElement trElement = new TranslationElement(
                             GetAttribute(xnTranslation.Attributes, "lang"),
                             GetAttribute(xnTranslation.Attributes, "text"),
                             GetAttribute(xnTranslation.Attributes, "tooltip"));
 
-                        getSelectedTextElement.Translation.Add(trEelement);
+                        getSelectedTextElement.Translation.Add(trElement);
                     }
 
                     aeDicArticle.GetSelectedTextElement = getSelectedTextElement;
