@@ -633,12 +633,12 @@ namespace RenneNex.MELLETRA.ViewModel.Readers
             }
             if (item.Name == "extra")
             {
-                // "extra" links take an entry in place of an order. The null cast picks the
-                // five-parameter overload, which sets Entry and never touches Searcher.
+                // "extra" links take an entry in place of an order. The five-parameter overload
+                // sets Entry and never touches Searcher.
                 AddLinkElement(aeDicArticle.Link.Extra,
                     articleLinkPrefix,
                     articleLinkBase,
-                    (string)null,   
+                    null,
                     articleLinkEntry);
             }
             if (item.Name == "external")
