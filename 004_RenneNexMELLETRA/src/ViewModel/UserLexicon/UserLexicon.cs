@@ -317,7 +317,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			}
 
 			string r = s;
-			r = r.Replace("\\#", ("JOKERZZ23"));
+			r = r.Replace("\\#", "JOKERZZ23");
 			r = r.Replace("#", "\r\n");
 			r = r.Replace("JOKERZZ23", "#");
 			return r;
@@ -393,7 +393,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			PriveWoord pw;
 			
 			string htmlStr = "";
-			pw = (PriveWoord)get_WoordAt(pos);
+			pw = get_WoordAt(pos);
 			if (pw != null) {
 				htmlStr = HtmlTemplates.Instance.PriveTrefwoord;
 				htmlStr = htmlStr.Replace("{TREFWOORD}", pw.Trefwoord);
@@ -477,7 +477,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				for (int i = 0; i < Plijst.Count; i++) {
 					pw = (PriveWoord)Plijst[i];
 					if (match_filter(pw)) {
-						_jLijst.Add((PriveWoord)Plijst[i]);
+						_jLijst.Add(Plijst[i]);
 						J2P[_jLijst.Count - 1] = i;
 					}
 				}
@@ -496,7 +496,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				for (int i = 0; i < Plijst.Count; i++) {
 					pw = (PriveWoord)Plijst[i];
 					if (jokerExp.IsMatch(rennenex_conversion(pw.Trefwoord)) && match_filter(pw)) {
-						_jLijst.Add((PriveWoord)Plijst[i]);
+						_jLijst.Add(Plijst[i]);
 						J2P[_jLijst.Count - 1] = i;
 					}
 				}
@@ -607,7 +607,7 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			if (filter == null)
 				return;
 			
-			string[] tokens = filter.ToString().Split(new char[] {'|', '(', ')', '&'});
+			string[] tokens = filter.Split(new char[] {'|', '(', ')', '&'});
 			Hashtable h = new Hashtable();
 			
 			string s = "";
