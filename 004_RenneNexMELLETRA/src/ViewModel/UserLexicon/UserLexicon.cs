@@ -151,10 +151,10 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				while ((s = sr.ReadLine()) != null) {
 
 					lineno++;
-					PriveWoord _pw = new PriveWoord();
-					_pw.Trefwoord = s;
+					PriveWoord pw = new PriveWoord();
+					pw.Trefwoord = s;
 
-					_pw.Woordsoort = (WoordSoorten)Enum.Parse(typeof(WoordSoorten), sr.ReadLine());
+					pw.Woordsoort = (WoordSoorten)Enum.Parse(typeof(WoordSoorten), sr.ReadLine());
 					lineno++;
 					// The seven direction lines are read only to keep the line positions in step;
 					// their result is discarded.
@@ -178,16 +178,16 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 					int noblok = Convert.ToInt32(sr.ReadLine());
 					lineno++;
 					for (int i = 0; i < noblok; i++) {
-						Blok m = new Blok();
-						m.Vertaling = BlokRead(sr.ReadLine());	
+						Blok blok = new Blok();
+						blok.Vertaling = BlokRead(sr.ReadLine());	
 						lineno++;
-						m.Voorbeeld = BlokRead(sr.ReadLine());		
+						blok.Voorbeeld = BlokRead(sr.ReadLine());		
 						lineno++;
-						m.VertalingVoorbeeld = BlokRead(sr.ReadLine());	
+						blok.VertalingVoorbeeld = BlokRead(sr.ReadLine());	
 						lineno++;
-						_pw.AddBlok(m);
+						pw.AddBlok(blok);
 					}
-					Plijst.Add(_pw);
+					Plijst.Add(pw);
 				}
 				sr.Close();
 				
@@ -268,8 +268,8 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			}
 		}
 		
-		private string ShowWrite(string xy, bool b) {
-			if (b) {
+		private string ShowWrite(string xy, bool enabled) {
+			if (enabled) {
 				return xy;
 			} else {
 				return "!" + xy;
@@ -527,23 +527,23 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 			pattern = Regex.Replace(pattern, @"[\+\|\s]*([\+\|])\s*", " $1 ");
 
 			string LastOp = "";				// vorig gevonden operator
-			string[] t = pattern.Split(' ');
+			string[] terms = pattern.Split(' ');
 			string myloper = "";
-			string mytmp = "";
-			for (int j = 0; j < t.Length; j++) {
-				myloper += " #" + t[j] + "#";
-				mytmp = t[j];
-				switch(mytmp) {		// expressiepart kan leeg zijn, dan overslaan
+			string term = "";
+			for (int j = 0; j < terms.Length; j++) {
+				myloper += " #" + terms[j] + "#";
+				term = terms[j];
+				switch(term) {		// expressiepart kan leeg zijn, dan overslaan
 					case "":
 						continue;
 					case EXP_OR:
-						LastOp = mytmp;
+						LastOp = term;
 						continue;
 					case EXP_AND:
-						LastOp = mytmp;
+						LastOp = term;
 						continue;
 				}
-				cbv = compute(mytmp, cbv, LastOp, nbv);
+				cbv = compute(term, cbv, LastOp, nbv);
 			}
 
 			_jokerZoek = true;
@@ -608,24 +608,24 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				return;
 			
 			string[] tokens = filter.Split(new char[] {'|', '(', ')', '&'});
-			Hashtable h = new Hashtable();
+			Hashtable tokenSet = new Hashtable();
 			
 			string s = "";
 			for (int i=0; i < tokens.Length; i++) {
-				h[tokens[i]] = true;
+				tokenSet[tokens[i]] = true;
 				s += " #" + tokens[i] + "#";
 				fbool_WsFOn = is_not_empty(filter);
 			}
 			
-			fbool_zelfstandignaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.ZelfstandigNaamwoordLidwoord));
-			fbool_bijvoegelijknaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.BijvoegelijkNaamwoord));
-			fbool_werkwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Werkwoord));
-			fbool_voornaamwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voornaamwoord));
-			fbool_bijwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Bijwoord));
-			fbool_voorzetsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voorzetsel));
-			fbool_telwoordoflidwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Telwoord));
-			fbool_voegwoord = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voegwoord));
-			fbool_tussenwerpsel = h.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Tussenwerpsel));
+			fbool_zelfstandignaamwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.ZelfstandigNaamwoordLidwoord));
+			fbool_bijvoegelijknaamwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.BijvoegelijkNaamwoord));
+			fbool_werkwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Werkwoord));
+			fbool_voornaamwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voornaamwoord));
+			fbool_bijwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Bijwoord));
+			fbool_voorzetsel = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voorzetsel));
+			fbool_telwoordoflidwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Telwoord));
+			fbool_voegwoord = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Voegwoord));
+			fbool_tussenwerpsel = tokenSet.ContainsKey(FilterBitToHexString(Repository.Torromex.TorromexWrapper.TorromexFilterBitNo.Tussenwerpsel));
 		}
 
 		/// <summary>
@@ -701,11 +701,11 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 
 			PriveWoord pw = new PriveWoord(pattern, WoordSoorten.geen);
 
-			int p = binlist.BinarySearch(pw);
-			if (p >= 0)
-				pos = p;
+			int index = binlist.BinarySearch(pw);
+			if (index >= 0)
+				pos = index;
 			else
-				pos= ~p;
+				pos= ~index;
 
 			while (prematch(pos - 1, pw, binlist) >= 0 && pos > 0) pos--;
 			
@@ -721,8 +721,8 @@ namespace RenneNex.MELLETRA.ViewModel.UserLexicon {
 				return -1;
 
 			if (pos >= 0 && pos < Plijst.Count) {
-				PriveWoord tmp = (PriveWoord)binlist[pos];
-				return tmp.CompareTo(pw);
+				PriveWoord entry = (PriveWoord)binlist[pos];
+				return entry.CompareTo(pw);
 			}
 			else
 				return -1;
