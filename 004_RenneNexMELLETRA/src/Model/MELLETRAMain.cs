@@ -176,10 +176,10 @@ namespace RenneNex.MELLETRA.Model
         // Total is the configured dataset count, so listeners can show progress as index out of
         // total.
         int total = IniFile.Instance.Datasets.Count;
-        DataSetLoadedEventArgs eventArgs = _dataSetLoaded;
-        if (eventArgs != null)
+        DataSetLoadedEventArgs dataSetLoaded = _dataSetLoaded;
+        if (dataSetLoaded != null)
         {
-            eventArgs(dataset, index, total, succes);
+            dataSetLoaded(dataset, index, total, succes);
         }
     }
 
@@ -198,8 +198,7 @@ namespace RenneNex.MELLETRA.Model
     public string CreateInfo()
     {
       Trace.Instance.Verbose("MELLETRAMain CreateInfo");
-      string result = null;
-      result = (" {0}: {3}");
+      string result = (" {0}: {3}");
       string version = torromex.GetVersionInfoString();
       if (version != null)
       {
@@ -220,9 +219,9 @@ namespace RenneNex.MELLETRA.Model
             + (set.Loaded ? "" : ", niet in geheugen") + ", " + set.FullPathName + Environment.NewLine;
         }
       }
-      catch (Exception Error)
+      catch (Exception error)
       {
-        Trace.Instance.Error(Error);
+        Trace.Instance.Error(error);
       }
       Trace.Instance.Verbose("MELLETRAMain CreateInfo {0}", result);
       return result;
@@ -304,10 +303,10 @@ namespace RenneNex.MELLETRA.Model
                   languageResults(0);
           }
         }
-        catch (Exception Err)
+        catch (Exception error)
         {
-          Trace.Instance.Error("SearchThread: exception [" + Err.Message + "]");
-          Trace.Instance.Error(Err);
+          Trace.Instance.Error("SearchThread: exception [" + error.Message + "]");
+          Trace.Instance.Error(error);
         }
         finally
         {
@@ -321,9 +320,9 @@ namespace RenneNex.MELLETRA.Model
     /// autocomplete and all their searchers for a full search. Any other element type is not
     /// searched.
     /// </summary>
-    private void SearchGeneric(object o)
+    private void SearchGeneric(object argument)
     {
-      MELLETRAArgument.SearchArgument arg = (MELLETRAArgument.SearchArgument)o as MELLETRAArgument.SearchArgument;
+      MELLETRAArgument.SearchArgument arg = (MELLETRAArgument.SearchArgument)argument;
 
       Trace.Instance.Verbose("MELLETRAMain: SearchGeneric dataset {0}", arg.CurrentDictionary.DictionaryName, arg.Pattern);
 
@@ -343,8 +342,7 @@ namespace RenneNex.MELLETRA.Model
         collection = new SearcherCollection();
         if (arg.CurrentDictionary is DictionaryElement)
         {
-          DictionaryElement dictTemp = arg.CurrentDictionary as DictionaryElement;
-          collection.Add(dictTemp.AutoSearcher);
+          collection.Add(dict.AutoSearcher);
           SearchGeneric(arg, pattern, collection, dict);
         }
       }
@@ -379,22 +377,22 @@ namespace RenneNex.MELLETRA.Model
     /// <summary>
     /// Runs each searcher in turn. A failing searcher is traced, and the next one still runs.
     /// </summary>
-    private void SearchGeneric(MELLETRAArgument.SearchArgument arg, string pattern, SearcherCollection s, DictionaryElement d)
+    private void SearchGeneric(MELLETRAArgument.SearchArgument arg, string pattern, SearcherCollection searchers, DictionaryElement dictionary)
     {
-      Trace.Instance.Verbose(String.Format("SearchGeneric pattern :{0} on {1} autocomplete {2}", pattern, d.DictionaryName, arg.isAutoCompleteSearch));
+      Trace.Instance.Verbose(String.Format("SearchGeneric pattern :{0} on {1} autocomplete {2}", pattern, dictionary.DictionaryName, arg.isAutoCompleteSearch));
 
       TorromexSearcherQueryResult result = null;
 
       // Autocomplete leaves the dictionary's found state from the last full search untouched.
       if (!arg.isAutoCompleteSearch)
       {
-        d.ResultFound = false;
+        dictionary.ResultFound = false;
       }
-      if (s != null)
+      if (searchers != null)
       {
         //initialize
-        bool IsSearchFound;
-        foreach (IDictionarySearcher item in s)
+        bool noResult;
+        foreach (IDictionarySearcher item in searchers)
         {
           try
           {
@@ -452,7 +450,7 @@ namespace RenneNex.MELLETRA.Model
               }
               else
               {
-                result = torromex.Search(transformedpattern, searcherNumber, d.MakeFilterString());
+                result = torromex.Search(transformedpattern, searcherNumber, dictionary.MakeFilterString());
 
                 if (searcher.Initialsearch)
                 {
@@ -471,20 +469,20 @@ namespace RenneNex.MELLETRA.Model
               }
 
               searcher.ResultFound = false;
-              // IsSearchFound is true when there is no hit: a null result or zero rows.
-              IsSearchFound = result == null || 0 == result.Count;
-              if (!IsSearchFound)
+              // noResult is true when there is no hit: a null result or zero rows.
+              noResult = result == null || 0 == result.Count;
+              if (!noResult)
               {
                 searcher.ResultFound = result.Found;
                 searcher.HighlightPattern = pattern;
                 searcher.QueryResult = result;
                 // Once any searcher finds something, the dictionary stays marked as found for the
                 // rest of this full search.
-                if (arg.isAutoCompleteSearch == false && !d.ResultFound)
+                if (arg.isAutoCompleteSearch == false && !dictionary.ResultFound)
                 {
-                  d.ResultFound = searcher.QueryResult.Found;
+                  dictionary.ResultFound = searcher.QueryResult.Found;
                 }
-                Trace.Instance.Info(string.Format("d.ResultFound {0} viewer.QueryResult.Found {1}",d.ResultFound,searcher.QueryResult.Found));
+                Trace.Instance.Info(string.Format("d.ResultFound {0} viewer.QueryResult.Found {1}",dictionary.ResultFound,searcher.QueryResult.Found));
               }
               else
               {
@@ -495,9 +493,9 @@ namespace RenneNex.MELLETRA.Model
             }
             item.IsSearching = false;
           }
-          catch (Exception Error)
+          catch (Exception error)
           {
-            Trace.Instance.Error("SearchSeq WordForm exception: " + Error);
+            Trace.Instance.Error("SearchSeq WordForm exception: " + error);
             item.IsSearching = false;
           }
         }
@@ -510,16 +508,16 @@ namespace RenneNex.MELLETRA.Model
     /// </summary>
     private void SearchGeneric(MELLETRAArgument.SearchArgument arg, string pattern)
     {
-      PrivateDictionaryElement d = arg.CurrentDictionary as PrivateDictionaryElement;
-      if (d != null)
+      PrivateDictionaryElement dictionary = arg.CurrentDictionary as PrivateDictionaryElement;
+      if (dictionary != null)
       {
-        d.IsSearching = true;
-        d.Filter = "";
-        d.Searcher.SearchUserLexicon(pattern, d.MakeFilterString());
-        d.Searcher.Result = null;
-        d.Searcher.HasJoker=arg.HasJokers;
-        d.Searcher.FetchCount();
-        d.IsSearching = false;
+        dictionary.IsSearching = true;
+        dictionary.Filter = "";
+        dictionary.Searcher.SearchUserLexicon(pattern, dictionary.MakeFilterString());
+        dictionary.Searcher.Result = null;
+        dictionary.Searcher.HasJoker=arg.HasJokers;
+        dictionary.Searcher.FetchCount();
+        dictionary.IsSearching = false;
       }
     }
 
@@ -534,11 +532,10 @@ namespace RenneNex.MELLETRA.Model
     /// </summary>
     public void Search(string text, bool autocomplete)
     {
-        string str = text;        
-        if (str == null) { str = ""; }
-        Trace.Instance.Info("Search [" + str + "] AutoComplete[" + autocomplete + "]");
+        if (text == null) { text = ""; }
+        Trace.Instance.Info("Search [" + text + "] AutoComplete[" + autocomplete + "]");
 
-        MELLETRAArgument.SearchArgument cmd = new MELLETRAArgument.SearchArgument(str, autocomplete);
+        MELLETRAArgument.SearchArgument cmd = new MELLETRAArgument.SearchArgument(text, autocomplete);
         Interlocked.Exchange(ref searchArgument, cmd);
         autoResetEvent.Set();            
     }
@@ -627,9 +624,9 @@ namespace RenneNex.MELLETRA.Model
           result.AppendFormat(", {0}", set.FullPathName);
         }
       }
-      catch (Exception Error)
+      catch (Exception error)
       {
-        Trace.Instance.Error(Error);
+        Trace.Instance.Error(error);
       }
       return result.ToString();
     }
