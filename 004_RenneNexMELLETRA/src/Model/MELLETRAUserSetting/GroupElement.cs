@@ -14,11 +14,10 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         public string FilterBitToHexString(int torromexFilterBitNo)
         {
             string res = "";
-            int torromexFilterBitNo1 = torromexFilterBitNo;
-            int torromexHexLen = torromexFilterBitNo1 / 8;
-            for (int i = 0; i < torromexHexLen; i++)
+            int zeroBytes = torromexFilterBitNo / 8;
+            for (int i = 0; i < zeroBytes; i++)
                 res += "00";
-            res += String.Format("{0:X2}", 1 << (torromexFilterBitNo1 - torromexHexLen * 8));
+            res += String.Format("{0:X2}", 1 << (torromexFilterBitNo - zeroBytes * 8));
             return res;
         }
 
