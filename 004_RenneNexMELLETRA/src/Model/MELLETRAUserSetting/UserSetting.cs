@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Linq;
 using RenneNex.MELLETRA.Repository;
 using RenneNex.MELLETRA.Repository.Ini;
+using RenneNex.MELLETRA.Repository.Torromex;
 using RenneNex.MELLETRA.ViewModel.Readers;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
@@ -110,13 +111,13 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             // Create a list of the dictionaries
             var list = _section.Dictionaries.Cast<IVDEWDictionary>().ToList();
 
-            // k holds the index of the dictionaries
-            int k = 0;
+            // nextOrder holds the index of the dictionaries
+            int nextOrder = 0;
             if (list.Count > 0)
             {
-                // k starts after the highest stored Order, the private dictionary's included.
+                // nextOrder starts after the highest stored Order, the private dictionary's included.
                 // Dictionaries added below are numbered onward from it.
-                k = System.Math.Max(list.Max(d => d.Order), _section.PrivateDictionary.Order) + 1;
+                nextOrder = System.Math.Max(list.Max(d => d.Order), _section.PrivateDictionary.Order) + 1;
             }
 
             FeatureXmlReader featurereader = new FeatureXmlReader();
@@ -130,7 +131,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
                     Trace.Instance.Verbose("Usersetting: add exisiting dictionary {0}", dataset.Name);
                     dictionary = new DictionaryElement();
                     dictionary.DictionaryName = dataset.Name;
-                    dictionary.Order = k++;
+                    dictionary.Order = nextOrder++;
                     // The new element goes into the section so it is saved, and into the list so
                     // it appears in Dictionaries.
                     _section.Dictionaries.Add(dictionary);
@@ -143,7 +144,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             }
 
             // create private dictionary entry
-            CreatePrivateDictionary(ref k);
+            CreatePrivateDictionary(ref nextOrder);
 
             // add private dictionary
             list.Add(_section.PrivateDictionary);
@@ -191,15 +192,15 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
                 // The filter labels are stored as written, with no translations. TextLocale
                 // therefore falls back to Text for every culture.
                 group.Text = "Woordsoort";
-                group.Group.Add(new BitElement("zelfstandig naamwoord", 12));
-                group.Group.Add(new BitElement("bijvoegelijk naamwoord", 13));
-                group.Group.Add(new BitElement("werkwoord", 14));
-                group.Group.Add(new BitElement("voornaamwoord", 15));
-                group.Group.Add(new BitElement("bijwoord", 16));
-                group.Group.Add(new BitElement("telwoord of lidwoord", 18));
-                group.Group.Add(new BitElement("voorzetsel", 17));
-                group.Group.Add(new BitElement("voegwoord", 19));
-                group.Group.Add(new BitElement("tussenwerpsel", 20));
+                group.Group.Add(new BitElement("zelfstandig naamwoord", (int)TorromexWrapper.TorromexFilterBitNo.ZelfstandigNaamwoordLidwoord));
+                group.Group.Add(new BitElement("bijvoegelijk naamwoord", (int)TorromexWrapper.TorromexFilterBitNo.BijvoegelijkNaamwoord));
+                group.Group.Add(new BitElement("werkwoord", (int)TorromexWrapper.TorromexFilterBitNo.Werkwoord));
+                group.Group.Add(new BitElement("voornaamwoord", (int)TorromexWrapper.TorromexFilterBitNo.Voornaamwoord));
+                group.Group.Add(new BitElement("bijwoord", (int)TorromexWrapper.TorromexFilterBitNo.Bijwoord));
+                group.Group.Add(new BitElement("telwoord of lidwoord", (int)TorromexWrapper.TorromexFilterBitNo.Telwoord));
+                group.Group.Add(new BitElement("voorzetsel", (int)TorromexWrapper.TorromexFilterBitNo.Voorzetsel));
+                group.Group.Add(new BitElement("voegwoord", (int)TorromexWrapper.TorromexFilterBitNo.Voegwoord));
+                group.Group.Add(new BitElement("tussenwerpsel", (int)TorromexWrapper.TorromexFilterBitNo.Tussenwerpsel));
                 _section.PrivateDictionary.Filters.Add(group);
             }
         }
