@@ -194,20 +194,20 @@ namespace RenneNex.MELLETRA.Model.BradarenControls
 			// items starting at 45. Near the start, the window is shifted to begin at 0.
 			int halfavail = sumresult / 2;
 			int firstindex = index - halfavail;
-			int endtindex = index + halfavail;
+			int endIndex = index + halfavail;
 			if (firstindex < 0) { firstindex = 0; }
 			// If the window would run past the end, sumresult is raised to the total count, 0
 			// without a query result. FetchRange then clips it at the end.
-			if (endtindex > this.FetchCount()) { sumresult = this.FetchCount(); }
+			if (endIndex > this.FetchCount()) { sumresult = this.FetchCount(); }
 			int countDummy;
 			ArrayList returnarray = new ArrayList();
 			
-			IList<ResultData> il = this.FetchRange(firstindex, sumresult, out countDummy);
+			IList<ResultData> items = this.FetchRange(firstindex, sumresult, out countDummy);
 			
-			foreach (ResultData rt in il)
+			foreach (ResultData item in items)
 			{
 				// Suggestions are returned in lower case.
-				returnarray.Add(rt.Value.ToLower());
+				returnarray.Add(item.Value.ToLower());
 			}
 			return returnarray;
 		}
