@@ -30,8 +30,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
             {
                 // The "as" cast yields null if the stored element is not a
                 // PrivateDictionaryElement.
-                PrivateDictionaryElement element = this["privatedictionary"] as PrivateDictionaryElement;
-                return element;
+                return this["privatedictionary"] as PrivateDictionaryElement;
             }
             set
             {

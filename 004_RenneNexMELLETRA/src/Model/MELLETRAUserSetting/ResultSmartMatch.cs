@@ -40,8 +40,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
                     IList<ResultData> list = new List<ResultData>();
                     for (int i = startIndex; i < results.Count && i < startIndex + count; i++)
                     {
-                        ResultData data = new ResultData(i, results[i].Text);
-                        list.Add(data);
+                        list.Add(new ResultData(i, results[i].Text));
                     }
 
                     return list;
