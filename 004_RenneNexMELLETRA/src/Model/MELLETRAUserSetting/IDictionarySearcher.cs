@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 
-using Torromex = RenneNex.MELLETRA.Model.BradarenControls;
+using RenneNex.MELLETRA.Model.BradarenControls;
 
 namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting {
 	#region Searcher
@@ -103,7 +103,7 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting {
 		/// <summary>
 		/// Resultaat lijst
 		/// </summary>
-		Torromex.VirtualizingCollection<ResultData> Result { get; }
+		VirtualizingCollection<ResultData> Result { get; }
 	}
     
 	/// <summary>
