@@ -21,11 +21,11 @@ namespace RenneNex.MELLETRA.Model
         public static void Play(string fileName, string url)
         {
             Trace.Instance.Verbose("Mp3.Play: filename:{0}, url:{1}", fileName, url);
-            bool playSuccesfull = PlayWithMci(fileName, url);
-            if (playSuccesfull == true)
+            bool playSuccessful = PlayWithMci(fileName, url);
+            if (playSuccessful == true)
                 return;
-            playSuccesfull = PlayWithMci(fileName, RenneNex.MELLETRA.Model.Properties.Settings.Default.UitspraakPingURL); 
-            if (playSuccesfull == false)
+            playSuccessful = PlayWithMci(fileName, RenneNex.MELLETRA.Model.Properties.Settings.Default.UitspraakPingURL); 
+            if (playSuccessful == false)
                 Trace.Instance.Error("Mp3.Play: no sound played.");
         }
 

@@ -28,8 +28,8 @@ namespace RenneNex.MELLETRA.Model
         {
             // obj must be a ResultData. Results are ordered by Value using the current culture's
             // string comparison, and Index plays no part. A null Value on this instance throws.
-            ResultData comparereference = (ResultData)obj;
-            return (this.Value.CompareTo(comparereference.Value));
+            ResultData other = (ResultData)obj;
+            return (this.Value.CompareTo(other.Value));
         }
 
         // Properties

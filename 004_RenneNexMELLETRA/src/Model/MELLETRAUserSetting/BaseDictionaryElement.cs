@@ -112,27 +112,27 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
     /// Does nothing unless AddFilter ran since the last group. Later groups are joined with
     /// '&amp;'.
     /// </summary>
-    public void StartNewGroup(string filtergoup)
+    public void StartNewGroup(string filterGroup)
     {
       if (!this._delim)
         return;
       if (string.IsNullOrEmpty(this.Filter))
-        this.Filter = "(" + filtergoup + ")";
+        this.Filter = "(" + filterGroup + ")";
       else
-        this.Filter += "&(" + filtergoup + ")";
+        this.Filter += "&(" + filterGroup + ")";
       _delim = false;
     }
 
     /// <summary>
     /// The first bit of a group is added plainly and sets _delim. Later bits are prefixed with '|'.
     /// </summary>
-    public void AddFilter(string newfilter, ref string filtergoup)
+    public void AddFilter(string newfilter, ref string filterGroup)
     {
       if (_delim)
-        filtergoup = filtergoup + "|";
+        filterGroup = filterGroup + "|";
       else
         _delim = true;
-      filtergoup = filtergoup + newfilter;
+      filterGroup = filterGroup + newfilter;
     }
 
     public string Filter { get; set; }

@@ -9,14 +9,14 @@ namespace RenneNex.MELLETRA.Model.MELLETRAUserSetting
         {
         }
 
-        public TranslationElement(string lang, string Base)
+        public TranslationElement(string lang, string text)
         {
             Lang = lang;
-            Text = Base;
+            Text = text;
         }
 
-        public TranslationElement(string lang, string Base, string tooltip)
-            : this(lang, Base)
+        public TranslationElement(string lang, string text, string tooltip)
+            : this(lang, text)
         {
             // The tooltip is set only when it is non-empty, so a missing tooltip leaves the
             // property at its configuration default.
