@@ -130,7 +130,7 @@ namespace RenneNex.MELLETRA.Model
       searchThread = new Thread(SearchThread);
       searchThread.IsBackground = true;
       searchThread.Start();
-      MELLETRAMain_Loaded();
+      RaiseInitialized();
     }
 
     private void LicenseChecker_LicenseChangedEvent(object sender, EventArgs e)
@@ -183,7 +183,7 @@ namespace RenneNex.MELLETRA.Model
         }
     }
 
-    void MELLETRAMain_Loaded()
+    void RaiseInitialized()
     {
       EventHandler<EventArgs> initialized = _initialized;
       if (initialized != null)
