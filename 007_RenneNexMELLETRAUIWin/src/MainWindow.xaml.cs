@@ -5,7 +5,7 @@ using System.Windows.Markup;
 using GalaSoft.MvvmLight.Messaging;
 using RenneNex.MELLETRA.Repository;
 using RenneNex.MELLETRA.UI.Win.ViewModels;
-using RenneNex.MELLETRA.UI.Win.StubFeed;
+using RenneNex.MELLETRA.UI.Win.Feed;
 using RenneNex.MELLETRA.UI.Win.Properties;
 using System.Windows;
 using RenneNex.Library.Utility;

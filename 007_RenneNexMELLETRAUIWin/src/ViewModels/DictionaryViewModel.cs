@@ -15,7 +15,7 @@ using System.Windows.Controls;
 using RenneNex.MELLETRA.UI.Win.Properties;
 using RenneNex.MELLETRA.Model;
 using RenneNex.Library.Utility;
-using RenneNex.MELLETRA.UI.Win.StubFeed;
+using RenneNex.MELLETRA.UI.Win.Feed;
 using System.Windows;
 using System.ServiceModel.Syndication;
 using RenneNex.MELLETRA.Repository.License;

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Xml;
 using RenneNex.MELLETRA.Repository;
 
-namespace RenneNex.MELLETRA.UI.Win.StubFeed
+namespace RenneNex.MELLETRA.UI.Win.Feed
 {
     /// <summary>
     /// The rss feed reader receives an uri. If this uri points to the rss file then it will be 

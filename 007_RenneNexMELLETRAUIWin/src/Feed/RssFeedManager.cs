@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 using RenneNex.MELLETRA.Repository;
 
-namespace RenneNex.MELLETRA.UI.Win.StubFeed
+namespace RenneNex.MELLETRA.UI.Win.Feed
 {
     public class RssFeedManager
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel.Syndication;
 
-namespace RenneNex.MELLETRA.UI.Win.StubFeed
+namespace RenneNex.MELLETRA.UI.Win.Feed
 {
     /// <summary>
     /// Items count as equal when their title text matches, so Distinct keeps one item per title.
