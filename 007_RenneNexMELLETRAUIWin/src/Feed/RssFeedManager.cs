@@ -29,9 +29,9 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
         public event EventHandler FeedDataChanged;
 
 
-        private void NotificationEventHandler(GalaSoft.MvvmLight.Messaging.NotificationMessage mess)
+        private void NotificationEventHandler(GalaSoft.MvvmLight.Messaging.NotificationMessage message)
         {
-            switch (mess.Notification)
+            switch (message.Notification)
             {
                 case "ClearFeedRequest":
                     ClearCache();
@@ -182,11 +182,11 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
             // Items without a title match no filter.
             lock (_feedCacheLock)
             {
-                var query1 = from SyndicationItem i in Result
+                var query = from i in Result
                              where i.Title != null && Filters.Contains(i.Title.Text)
                              select i;
 
-                return query1.ToList<SyndicationItem>();
+                return query.ToList<SyndicationItem>();
             }
         }
 

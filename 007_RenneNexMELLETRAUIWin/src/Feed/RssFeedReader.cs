@@ -71,14 +71,14 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
                         FeedReading(this, new EventArgs());
                     }
 
-                    XmlReaderSettings set = new XmlReaderSettings();
+                    XmlReaderSettings settings = new XmlReaderSettings();
                     
                     // A document longer than this makes the reader throw. The exception is logged
                     // below and Result is left unchanged.
-                    set.MaxCharactersInDocument = 65536; // was 8129 for security reasons, expanded for public holydays, which exceeded the size many times because of > 10 routes
+                    settings.MaxCharactersInDocument = 65536; // was 8129 for security reasons, expanded for public holydays, which exceeded the size many times because of > 10 routes
 						
                     SyndicationFeed feed;
-                    using (XmlReader reader = XmlReader.Create(uri.OriginalString, set))
+                    using (XmlReader reader = XmlReader.Create(uri.OriginalString, settings))
                     {
                         feed = SyndicationFeed.Load(reader);
                     }
