@@ -200,19 +200,19 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
                 // Due to a security risk by printing the header and footer registry settings are used:
                 // http://msdn.microsoft.com/en-us/library/aa965878.aspx
 
-                string Key = @"Software\Microsoft\Internet Explorer\PageSetup";
+                string pageSetupKey = @"Software\Microsoft\Internet Explorer\PageSetup";
                 // OpenSubKey returns null when the key is absent. In that case printing goes ahead
                 // with whatever page setup Internet Explorer already has.
-                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(Key, true))
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(pageSetupKey, true))
                 {
-                    object bak = null;
-                    object bakHeader = null;
+                    object oldFooter = null;
+                    object oldHeader = null;
                     if (rk != null)
                     {
                         // The old footer and header are kept and written back after the print
                         // command. Header and footer are written only when not null.
-                        bak = rk.GetValue("footer");
-                        bakHeader = rk.GetValue("header");
+                        oldFooter = rk.GetValue("footer");
+                        oldHeader = rk.GetValue("header");
                         if (wb.PrintFooter != null)
                         {
                             rk.SetValue("footer", wb.PrintFooter);
@@ -232,12 +232,12 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
                     if (rk != null)
                     {
                         // A value that was not stored before is removed again.
-                        if (bak != null)
-                            rk.SetValue("footer", bak);
+                        if (oldFooter != null)
+                            rk.SetValue("footer", oldFooter);
                         else
                             rk.DeleteValue("footer", false);
-                        if (bakHeader != null)
-                            rk.SetValue("header", bakHeader);
+                        if (oldHeader != null)
+                            rk.SetValue("header", oldHeader);
                         else
                             rk.DeleteValue("header", false);
                     }
@@ -248,9 +248,9 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
         #region LoadCompleted
 
         /// <summary>
-        /// Holds the previous set URI for navigation, used when the document body was not yet available.
+        /// Holds the HTML set for navigation while the document body was not yet available.
         /// </summary>
-        private string previousurl = null;
+        private string pendingHtml = null;
 		
         /// <summary>
         /// The HTML parked by NavigateToString, while the document had no body, is shown once the
@@ -260,19 +260,19 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
         private void webBrowser_LoadCompleted(object sender, NavigationEventArgs e)
         {
             HTMLDocument doc = webBrowser.Document as HTMLDocument;
-            if (doc != null && doc.body != null && previousurl == null)
+            if (doc != null && doc.body != null && pendingHtml == null)
             {
                 // Show FontSize after navigate, NOT in case of HtmlText
                 NotificationMessage messageFSS = new NotificationMessage("FontSize_Show");
                 Messenger.Default.Send<NotificationMessage>(messageFSS);
             }
 
-            // previousurl is cleared here, so the load started by this call is handled as an
+            // pendingHtml is cleared here, so the load started by this call is handled as an
             // ordinary one. LoadComplete is raised for every load, including this one.
-            if (previousurl != null)
+            if (pendingHtml != null)
             {
-                webBrowser.NavigateToString(previousurl + cCustomScript);
-                previousurl = null;
+                webBrowser.NavigateToString(pendingHtml + cCustomScript);
+                pendingHtml = null;
             }
             RaiseLoadCompleteEvent();
         } // webBrowser_LoadCompleted
@@ -363,22 +363,22 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
         /// document has no body, the HTML is parked and a later call replaces it, so only the
         /// latest is shown. Without any document, it is shown at once.
         /// </summary>
-        private void NavigateToString(string url)
+        private void NavigateToString(string html)
         {
-            if (!String.IsNullOrEmpty(url))
+            if (!String.IsNullOrEmpty(html))
             {
                 HTMLDocument doc = webBrowser.Document as HTMLDocument;
                 if (doc != null)
                 {
                     if (doc.body == null)
                     {
-                        previousurl = url;
+                        pendingHtml = html;
                         return;
                     }
                 }
 				
-                previousurl = null;
-                webBrowser.NavigateToString(url + cCustomScript);
+                pendingHtml = null;
+                webBrowser.NavigateToString(html + cCustomScript);
             }
         }
     }
