@@ -179,10 +179,10 @@ namespace RenneNex.MELLETRA.UI.Win
 
             // Alt+N focuses the item tab and Alt+Plus focuses the settings tab; the bindings go on
             // the hosting window so they work from any focused control.
-            KeyBinding key1 = new KeyBinding(model.FocusTabItemCommand, new KeyGesture(System.Windows.Input.Key.N, ModifierKeys.Alt));
-            if (win != null) win.InputBindings.Add(key1);
-            key1 = new KeyBinding(model.FocusTabSettingCommand, new KeyGesture(System.Windows.Input.Key.OemPlus, ModifierKeys.Alt));
-            if (win != null) win.InputBindings.Add(key1);
+            KeyBinding keyBinding = new KeyBinding(model.FocusTabItemCommand, new KeyGesture(System.Windows.Input.Key.N, ModifierKeys.Alt));
+            if (win != null) win.InputBindings.Add(keyBinding);
+            keyBinding = new KeyBinding(model.FocusTabSettingCommand, new KeyGesture(System.Windows.Input.Key.OemPlus, ModifierKeys.Alt));
+            if (win != null) win.InputBindings.Add(keyBinding);
             
         }
 

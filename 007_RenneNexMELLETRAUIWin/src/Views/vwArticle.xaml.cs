@@ -18,9 +18,9 @@ namespace RenneNex.MELLETRA.UI.Win.Views
         {
             InitializeComponent();
 
-            WebBrowserSupport b = new WebBrowserSupport(ucWebBrowser.webBrowser);
-            b.DoubleClicked += new DoubleClickHandler(browser_DoubleClicked);
-            b.TextSelected += new TextSelectedHandler(browser_TextSelected);
+            WebBrowserSupport browserSupport = new WebBrowserSupport(ucWebBrowser.webBrowser);
+            browserSupport.DoubleClicked += new DoubleClickHandler(browser_DoubleClicked);
+            browserSupport.TextSelected += new TextSelectedHandler(browser_TextSelected);
             // In the designer there is no view model to hook to.
             if (!this.IsInDesignMode()) {
                 Loaded += vwArticle_Loaded;

@@ -17,9 +17,9 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             InitializeComponent();
 
             // The browser exists only after InitializeComponent, so the hooks are attached here.
-            var x = new WebBrowserSupport(ucWebBrowser.webBrowser);
-            x.DoubleClicked += browser_DoubleClicked;
-            x.TextSelected += browser_TextSelected;
+            var browserSupport = new WebBrowserSupport(ucWebBrowser.webBrowser);
+            browserSupport.DoubleClicked += browser_DoubleClicked;
+            browserSupport.TextSelected += browser_TextSelected;
         }
 
         private void browser_TextSelected(object sender, DoubleClickEventArg doubleClickEventArg)

@@ -37,22 +37,22 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             // set wpf key bindings to the main window
 
             // create escape for main window
-            Window w = Window.GetWindow(this);
+            Window window = Window.GetWindow(this);
 
             // Escape runs the search command. Bindings go on the host window rather than this
             // control so they fire wherever focus is; with no host window they are silently
             // skipped.
-            KeyBinding k = new KeyBinding(svm.SearchCommand, new KeyGesture(Key.Escape, ModifierKeys.None));
-            if (w != null) w.InputBindings.Add(k);
+            KeyBinding keyBinding = new KeyBinding(svm.SearchCommand, new KeyGesture(Key.Escape, ModifierKeys.None));
+            if (window != null) window.InputBindings.Add(keyBinding);
 
-            k = new KeyBinding(svm.PreviousHistoryCommand, new KeyGesture(Key.Left, ModifierKeys.Alt));
-            if (w != null) w.InputBindings.Add(k);
+            keyBinding = new KeyBinding(svm.PreviousHistoryCommand, new KeyGesture(Key.Left, ModifierKeys.Alt));
+            if (window != null) window.InputBindings.Add(keyBinding);
 
-            k = new KeyBinding(svm.NextHistoryCommand, new KeyGesture(Key.Right, ModifierKeys.Alt));
-            if (w != null) w.InputBindings.Add(k);
+            keyBinding = new KeyBinding(svm.NextHistoryCommand, new KeyGesture(Key.Right, ModifierKeys.Alt));
+            if (window != null) window.InputBindings.Add(keyBinding);
 
-            k = new KeyBinding(svm.HelpCommand, new KeyGesture(Key.Oem2, ModifierKeys.Alt)); // Key.Oem2 = [/]
-            if (w != null) w.InputBindings.Add(k);
+            keyBinding = new KeyBinding(svm.HelpCommand, new KeyGesture(Key.Oem2, ModifierKeys.Alt)); // Key.Oem2 = [/]
+            if (window != null) window.InputBindings.Add(keyBinding);
         }
 
         void txtSearch_KeyDown(object sender, KeyEventArgs e)
