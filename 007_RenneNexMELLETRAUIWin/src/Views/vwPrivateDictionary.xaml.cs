@@ -21,17 +21,17 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             // The designer has no view model, so the load handler is only wired at run time.
             if (!UserControlExtensions.IsInDesignMode(this))
             {
-                this.Loaded += new RoutedEventHandler(vwDictionary_Loaded);
+                this.Loaded += new RoutedEventHandler(vwPrivateDictionary_Loaded);
             }
         }
 
-        void vwDictionary_Loaded(object sender, RoutedEventArgs e)
+        void vwPrivateDictionary_Loaded(object sender, RoutedEventArgs e)
         {
             // The DataContext must be a PrivateDictionaryViewModel by load time, or the next line
             // throws.
             RenneNex.MELLETRA.UI.Win.ViewModels.PrivateDictionaryViewModel dvm = this.DataContext as PrivateDictionaryViewModel;
             // Hooked on the first load only; a later load would subscribe and add the bindings again.
-            this.Loaded -= new RoutedEventHandler(vwDictionary_Loaded);
+            this.Loaded -= new RoutedEventHandler(vwPrivateDictionary_Loaded);
             dvm.FocusSeacher += new EventHandler<System.EventArgs>(dvm_FocusSeach);
             dvm.ToggleFilter += new EventHandler<System.EventArgs>(dvm_ToggleFilter);
 
