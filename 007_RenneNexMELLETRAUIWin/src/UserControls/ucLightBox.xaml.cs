@@ -164,13 +164,13 @@ namespace RenneNex.MELLETRA.UI.Win.UserControls
       private void Close_Click(object sender, RoutedEventArgs e)
       {
          if (CloseRequest != null)
-            (this.CloseRequest)(this, new EventArgs());
+            this.CloseRequest(this, new EventArgs());
       }
 
       private void Border_PreviewMouseDown(object sender, MouseButtonEventArgs e)
       {
          if (CloseRequest != null)
-            (this.CloseRequest)(this, new EventArgs());
+            this.CloseRequest(this, new EventArgs());
       }
    }
 }
