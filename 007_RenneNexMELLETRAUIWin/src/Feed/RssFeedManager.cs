@@ -183,8 +183,8 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
             lock (_feedCacheLock)
             {
                 var query = from i in Result
-                             where i.Title != null && Filters.Contains(i.Title.Text)
-                             select i;
+                            where i.Title != null && Filters.Contains(i.Title.Text)
+                            select i;
 
                 return query.ToList<SyndicationItem>();
             }
