@@ -29,7 +29,7 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
         /// <summary>
         /// Fires when the Read method of the RSS succesfully processed the feed
         /// </summary>
-        public event EventHandler FeedReaded;
+        public event EventHandler FeedRead;
 
         /// <summary>
         /// Fires when the Result property has been set.
@@ -82,14 +82,14 @@ namespace RenneNex.MELLETRA.UI.Win.Feed
                     {
                         feed = SyndicationFeed.Load(reader);
                     }
-                    // Result is set before FeedReaded, so FeedDataChanged fires first. All three
+                    // Result is set before FeedRead, so FeedDataChanged fires first. All three
                     // events are raised on the reader thread. Handlers that touch the UI must go
                     // through the dispatcher.
                     Result = feed.Items.ToList<SyndicationItem>();
 
-                    if (FeedReaded != null)
+                    if (FeedRead != null)
                     {
-                        FeedReaded(this, new EventArgs());
+                        FeedRead(this, new EventArgs());
                     }
                 }
             }

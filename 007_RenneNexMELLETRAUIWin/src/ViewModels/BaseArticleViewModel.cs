@@ -18,7 +18,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
     /// </summary>
     public class BaseArticleViewModel : BaseViewModel
     {
-        public event EventHandler<EventArgs> FocusSeachTextBox;
+        public event EventHandler<EventArgs> FocusSearchTextBox;
 
         private bool MediaPlaying { get; set; }
         private readonly char[] logicals = new char[] { '+', '|' };
@@ -313,9 +313,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         }
         private void SearchCommandExecute()
         {
-            if (FocusSeachTextBox != null)
+            if (FocusSearchTextBox != null)
             {
-                FocusSeachTextBox(this, new EventArgs());
+                FocusSearchTextBox(this, new EventArgs());
             }
         }
 

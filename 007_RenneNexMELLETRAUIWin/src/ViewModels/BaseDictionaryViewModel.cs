@@ -18,7 +18,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
     /// </summary>
     public abstract class BaseDictionaryViewModel : BaseViewModel
     {
-        public event EventHandler<EventArgs> FocusSeacher;
+        public event EventHandler<EventArgs> FocusSearcher;
         public event EventHandler<EventArgs> ToggleFilter;
         public abstract string Resource { get; }
         public abstract int Order { get; set; }
@@ -125,9 +125,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         void FocusSearcherCommandExecute()
         {
-            if (FocusSeacher != null)
+            if (FocusSearcher != null)
             {
-                this.FocusSeacher(this, new EventArgs());
+                this.FocusSearcher(this, new EventArgs());
             }
         }
 

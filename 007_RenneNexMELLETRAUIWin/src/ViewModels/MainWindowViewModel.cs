@@ -218,7 +218,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
             get { return _queryCollection; }
         }
 
-        public SortableObservableCollection<IDictionaryViewModel> Dictionairies
+        public SortableObservableCollection<IDictionaryViewModel> Dictionaries
         {
             get
             {
@@ -289,7 +289,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                 if (dictionary.Visible)
                 {
                     // Inserting at Count - 1 keeps the settings tab last. _activeDictionaries must
-                    // already have been built by the Dictionairies getter before this handler
+                    // already have been built by the Dictionaries getter before this handler
                     // runs, or this line throws.
                     this._activeDictionaries.Insert(this._activeDictionaries.Count -1, tvm); 
                 }
@@ -310,7 +310,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     return null;                    
                 }
 
-                return this.Dictionairies;
+                return this.Dictionaries;
             }
         }
                 
@@ -836,7 +836,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
                     LightBoxVisible = true;
                     break;
                 case "SearchPatternInfo":
-                    this.LightBoxViewModel = new SeachPatternInformationViewModel();
+                    this.LightBoxViewModel = new SearchPatternInformationViewModel();
                     this.LightBoxVisible = true;
                     break;
                 case "HideLightBox":

@@ -49,7 +49,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
                 return;
             // Hooked on the first load only; a later load would subscribe and add the bindings again.
             Loaded -= vwArticle_Loaded;
-            avm.FocusSeachTextBox += avm_FocusSeachTextBox;
+            avm.FocusSearchTextBox += avm_FocusSearchTextBox;
             
             var keyBinding = new KeyBinding(avm.DecreaseFont, new KeyGesture(Key.OemMinus, ModifierKeys.Control));
             if(myWindow!=null)
@@ -71,7 +71,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
                     myWindow.InputBindings.Add(keyBinding);
         }
 
-        private void avm_FocusSeachTextBox(object sender, EventArgs e)
+        private void avm_FocusSearchTextBox(object sender, EventArgs e)
         {
             // Selecting everything first lets the next keystrokes replace the old query.
             txtSearch.SelectAll();
@@ -91,8 +91,8 @@ namespace RenneNex.MELLETRA.UI.Win.Views
         void browser_DoubleClicked(object sender, DoubleClickEventArg doubleClickEventArg)
         {
 
-            // Only recipients registered for the SearchViewmodel type get the double-clicked word.
-            Messenger.Default.Send<string, SearchViewmodel>(doubleClickEventArg.Text);
+            // Only recipients registered for the SearchViewModel type get the double-clicked word.
+            Messenger.Default.Send<string, SearchViewModel>(doubleClickEventArg.Text);
         }       
     }
 }

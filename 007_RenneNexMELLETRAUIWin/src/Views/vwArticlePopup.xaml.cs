@@ -32,8 +32,8 @@ namespace RenneNex.MELLETRA.UI.Win.Views
 
         private void browser_DoubleClicked(object sender, DoubleClickEventArg doubleClickEventArg)
         {
-            // This typed send reaches only recipients registered as SearchViewmodel.
-            Messenger.Default.Send<string, SearchViewmodel>(doubleClickEventArg.Text);
+            // This typed send reaches only recipients registered as SearchViewModel.
+            Messenger.Default.Send<string, SearchViewModel>(doubleClickEventArg.Text);
         }
     }
 }

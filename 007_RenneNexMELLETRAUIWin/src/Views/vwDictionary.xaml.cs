@@ -30,7 +30,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             DictionaryViewModel dvm = this.DataContext as DictionaryViewModel;
             // Hooked on the first load only; a later load would subscribe and add the bindings again.
             this.Loaded -= new RoutedEventHandler(vwDictionary_Loaded);
-            dvm.FocusSeacher += new EventHandler<System.EventArgs>(dvm_FocusSeach);
+            dvm.FocusSearcher += new EventHandler<System.EventArgs>(dvm_FocusSearch);
             dvm.ToggleFilter += new EventHandler<System.EventArgs>(dvm_ToggleFilter);
 
             // Ctrl+T and Alt+F are bound on the hosting window so they work wherever focus is in
@@ -56,7 +56,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
                 settingsFilter.Focus();
         }
 
-        void dvm_FocusSeach(object sender, System.EventArgs e)
+        void dvm_FocusSearch(object sender, System.EventArgs e)
         {
             this.accordionListBox.FocusExpander();
         }

@@ -32,7 +32,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
             RenneNex.MELLETRA.UI.Win.ViewModels.PrivateDictionaryViewModel dvm = this.DataContext as PrivateDictionaryViewModel;
             // Hooked on the first load only; a later load would subscribe and add the bindings again.
             this.Loaded -= new RoutedEventHandler(vwPrivateDictionary_Loaded);
-            dvm.FocusSeacher += new EventHandler<System.EventArgs>(dvm_FocusSeach);
+            dvm.FocusSearcher += new EventHandler<System.EventArgs>(dvm_FocusSearch);
             dvm.ToggleFilter += new EventHandler<System.EventArgs>(dvm_ToggleFilter);
 
             // Ctrl+T and Alt+F are bound on the hosting window so they work wherever focus is in
@@ -60,7 +60,7 @@ namespace RenneNex.MELLETRA.UI.Win.Views
                 settingsFilter.Focus();
         }
 
-        void dvm_FocusSeach(object sender, System.EventArgs e)
+        void dvm_FocusSearch(object sender, System.EventArgs e)
         {
             this.accordionListBox.FocusExpander();
         }

@@ -26,13 +26,13 @@ namespace RenneNex.MELLETRA.UI.Win.Views
 
         void vwSearchBar_Loaded(object sender, RoutedEventArgs e)
         {
-            SearchViewmodel svm = this.DataContext as SearchViewmodel;
+            SearchViewModel svm = this.DataContext as SearchViewModel;
 
             // Subscribed on Loaded, not in the constructor, because DataContext is only set by
-            // then. A DataContext that is not a SearchViewmodel throws here.
+            // then. A DataContext that is not a SearchViewModel throws here.
             // Hooked on the first load only; a later load would subscribe and add the bindings again.
             this.Loaded -= new RoutedEventHandler(vwSearchBar_Loaded);
-            svm.FocusSeachTextBox += new EventHandler<EventArgs>(svm_FocusSeachTextBox);
+            svm.FocusSearchTextBox += new EventHandler<EventArgs>(svm_FocusSearchTextBox);
 
             // set wpf key bindings to the main window
 
@@ -59,10 +59,10 @@ namespace RenneNex.MELLETRA.UI.Win.Views
         {
             // Enter searches the text in the box: typed, or the suggestion Enter just took.
             if (e.Key == Key.Enter)
-                ((SearchViewmodel)this.DataContext).SearchCriteria = txtSearch.Text;
+                ((SearchViewModel)this.DataContext).SearchCriteria = txtSearch.Text;
         }
 
-        void svm_FocusSeachTextBox(object sender, EventArgs e)
+        void svm_FocusSearchTextBox(object sender, EventArgs e)
         {
             // Select the search query for easy editing
             this.txtSearch.SelectAll();

@@ -4,9 +4,9 @@ using GalaSoft.MvvmLight.Messaging;
 
 namespace RenneNex.MELLETRA.UI.Win.ViewModels
 {
-    public class SeachPatternInformationViewModel : BaseViewModel
+    public class SearchPatternInformationViewModel : BaseViewModel
     {
-        public SeachPatternInformationViewModel()
+        public SearchPatternInformationViewModel()
             : base()
         {
             // The trace text names a different view model than this class.

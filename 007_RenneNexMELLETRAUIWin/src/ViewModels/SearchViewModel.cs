@@ -22,7 +22,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
     /// Drives the search box: debounces typed text into background suggestion searches and keeps an
     /// ordered, duplicate-free search history.
     /// </summary>
-    public class SearchViewmodel : BaseViewModel, INotifyPropertyChanged
+    public class SearchViewModel : BaseViewModel, INotifyPropertyChanged
     {
 
         #region Private fields
@@ -32,7 +32,7 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
         private System.Timers.Timer _keyboardDelayTimer;
         #endregion
         #region Private EventHandlers
-        public event EventHandler<EventArgs> FocusSeachTextBox;
+        public event EventHandler<EventArgs> FocusSearchTextBox;
         #endregion
 
         #region Public Fields
@@ -41,9 +41,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         #region "Constructor"
 
-        public SearchViewmodel()
+        public SearchViewModel()
         {
-            Trace.Instance.Verbose("SearchViewmodel: construct.");
+            Trace.Instance.Verbose("SearchViewModel: construct.");
             // One-shot debounce timer: every AutoSuggest change restarts it, so a search runs only
             // after KeyboardDelay passes with no new change.
             _keyboardDelayTimer = new System.Timers.Timer(Settings.Default.KeyboardDelay);
@@ -352,9 +352,9 @@ namespace RenneNex.MELLETRA.UI.Win.ViewModels
 
         private void SearchCommandExecute()
         {
-            if (FocusSeachTextBox != null)
+            if (FocusSearchTextBox != null)
             {
-                this.FocusSeachTextBox(this, new EventArgs());
+                this.FocusSearchTextBox(this, new EventArgs());
             }
         }
 

@@ -3,11 +3,11 @@ using System.Windows.Controls;
 namespace RenneNex.MELLETRA.UI.Win.Views
 {
     /// <summary>
-    /// Interaction logic for vwSeachPatternInformation.xaml
+    /// Interaction logic for vwSearchPatternInformation.xaml
     /// </summary>
-    public partial class vwSeachPatternInformation : UserControl
+    public partial class vwSearchPatternInformation : UserControl
     {
-        public vwSeachPatternInformation()
+        public vwSearchPatternInformation()
         {
             InitializeComponent();
         }
